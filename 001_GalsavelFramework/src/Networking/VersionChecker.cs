@@ -1,0 +1,118 @@
+using System;
+using System.Net;
+
+namespace Galsavel.Framework.Networking
+{
+    /// <summary>
+    /// Downloads a version string asynchronously and raises OnCompare with the current and
+    /// retrieved versions.
+    /// </summary>
+    public class VersionChecker
+    {
+        WebClient webClient;
+
+        VersionInfo currentVersion;
+        VersionInfo retrievedVersion;
+
+        string versionUri;
+
+        Exception error;
+        string result;
+
+        event VersionCompareHandler cf;
+
+        public event VersionCompareHandler OnCompare { add { cf += value; } remove { cf -= value; } }
+
+        protected VersionChecker(string versionUri)
+        {
+            this.versionUri = versionUri;
+        }
+
+        /// <summary>
+        /// Reads the whole file as the version text, and file errors propagate out of the
+        /// constructor.
+        /// </summary>
+        public VersionChecker(string currentVersionPath, string versionUri)
+            : this(versionUri)
+        {
+            string version;
+            
+            using (System.IO.StreamReader sr = new System.IO.StreamReader(currentVersionPath))
+                version = sr.ReadToEnd();
+            
+            currentVersion = new VersionInfo(version);
+        }
+
+        public VersionChecker(VersionInfo currentVersion, string versionUri)
+            : this(versionUri)
+        {
+            this.currentVersion = currentVersion;
+        }
+
+        public void CompareVersions()
+        {
+            // Only one request runs at a time. webClient is cleared after the handlers run in
+            // GotVersion.
+            if (webClient != null)
+                throw new InvalidOperationException("Cannot compare versions, already comparing.");
+
+            // Exceptions while starting the request are swallowed, and no OnCompare is raised in
+            // that case.
+            try
+            {
+                webClient = new WebClient();
+                webClient.Proxy = null; // Speeds up loading the request url significantly
+                webClient.DownloadStringCompleted += GotVersion;
+
+                webClient.DownloadStringAsync(new Uri(versionUri));
+            }
+            catch
+            {
+            }
+        }
+
+        void GotVersion(object sender, DownloadStringCompletedEventArgs e)
+        {
+            VersionInfo newVersion;
+
+            try
+            {
+                // A failed, cancelled or unparsable reply gives handlers version 0.0.0 rather than
+                // null.
+                if (!e.Cancelled && e.Error == null)
+                    newVersion = new VersionInfo(e.Result);
+                else
+                {
+                    error = e.Error;
+                    this.result = e.Result;
+                    newVersion = new VersionInfo("0.0.0");
+                }
+            }
+            catch
+            {
+                newVersion = new VersionInfo("0.0.0");
+            }
+
+            retrievedVersion = newVersion;
+
+            // Handlers run before webClient is cleared, so calling CompareVersions from a handler
+            // throws.
+            if(cf != null)
+                cf(this, currentVersion, newVersion);
+
+            try
+            {
+                webClient.Dispose();
+            }
+            catch
+            { }
+            
+            webClient = null;
+        }
+
+        public VersionInfo RetrievedVersion { get { return retrievedVersion; } }
+        public VersionInfo CurrentVersion { get { return currentVersion; } }
+        public Exception Error { get { return error; } }
+        public string Result { get { return result; } }
+    }
+}

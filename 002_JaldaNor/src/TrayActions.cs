@@ -1,0 +1,11 @@
+namespace JaldaNor
+{
+	/// <summary>
+	/// Chooses what a double-click on the tray icon does.
+	/// </summary>
+	public enum TrayActions
+	{
+		HideShow,
+		ShowClosed,
+	}
+}
