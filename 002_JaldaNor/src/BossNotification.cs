@@ -28,6 +28,8 @@ namespace JaldaNor
 
 			BackgroundColor = BackgroundColors.Red;
 
+			OnCreateForm += FormCreated;
+
 			// Icons are cached by file name in the shared table, so each boss icon file is read
 			// only once across notifications.
 			if (!Resources.Images.ContainsKey(details.Icon))

@@ -83,9 +83,9 @@ namespace JaldaNor
         private byte[] FormatItem()
         {
             ItemType type = ItemType.Default;
-            // Header, quantity and id take 6 bytes and the flags byte makes 7, but the base here
-            // is 5; the extras add 4 each, so a skin alone gives 9.
-            int size = 5;
+            // Header, quantity and the 4-byte id take 6 bytes; the flags byte then takes the id's
+            // top byte. The extras add 4 each, so a skin alone gives 10.
+            int size = 6;
 
             // A zero extra is left out entirely, and its flag stays unset.
             if (skin != 0)

@@ -12,6 +12,13 @@ namespace JaldaNor
         bool claimed;
         string boss;
 
+        public ChestRegion(Form parent, Rectangle area, ToolTip toolTip, string boss)
+            : base(parent, area, toolTip, "Claim bonus chest", null, Resources.Images["icon_chest"])
+        {
+            this.boss = boss;
+            OnClick += ChestRegion_OnClick;
+        }
+
         void ChestRegion_OnClick(FormRegion region)
         {
             if (!claimed)

@@ -263,7 +263,7 @@ namespace JaldaNor
 			// Remote versioning
 			if (!Engine.NoUpdate)
 			{
-				this.version = new VersionChecker(PathHelper.GetExecutableDirectory() + "version.txt", "http://www.peltenogames.com/version.aspx?id=" + Engine.UniqueIdentifier);
+				this.version = new VersionChecker(PathHelper.GetExecutableDirectory() + "version.txt", Properties.Settings.Default.VersionUri + Engine.UniqueIdentifier);
 				this.version.OnCompare += this.version_OnCompare;
 				this.version.CompareVersions();
 			}

@@ -11,5 +11,23 @@ namespace JaldaNor.Properties {
                 return defaultInstance;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://www.peltenogames.com/version.aspx?id=")]
+        public string VersionUri {
+            get {
+                return ((string)(this["VersionUri"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://www.gw2spidy.com/api/")]
+        public string GW2SpidyBaseUri {
+            get {
+                return ((string)(this["GW2SpidyBaseUri"]));
+            }
+        }
     }
 }
