@@ -42,13 +42,13 @@ namespace Galsavel.Framework.AI
 	public class ConditionWait : NodeCondition
 	{
 		private TimeSpan minTime, maxTime, lastTime;
-		private Random rnd;
+		private System.Random rnd;
 		private TimeSpan targetTime;
 
-		public ConditionWait(TimeSpan time, Random random)
+		public ConditionWait(TimeSpan time, System.Random random)
 			: this(time, time, random) { }
 
-		public ConditionWait(TimeSpan minTime, TimeSpan maxTime, Random random)
+		public ConditionWait(TimeSpan minTime, TimeSpan maxTime, System.Random random)
 			: base(null, true)
 		{
 			ConditionTest = new NodeConditionDelegate(Test);

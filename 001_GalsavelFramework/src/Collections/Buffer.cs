@@ -66,7 +66,7 @@ namespace Galsavel.Framework.Collections
 			get { return this.syncRoot; }
 		}
 
-		public IEnumerator GetEnumerator()
+		public IEnumerator<T> GetEnumerator()
 		{
 			return ((IEnumerable<T>)this).GetEnumerator();
 		}

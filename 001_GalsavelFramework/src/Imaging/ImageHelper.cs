@@ -6,7 +6,7 @@ namespace Galsavel.Framework.Imaging
 {
 	public static class ImageHelper
 	{
-		public static void SaveAsJpeg(Bitmap bitmap, string fileName, int quality=75)
+		public static void SaveAsJpeg(this Bitmap bitmap, string fileName, int quality=75)
 		{
 			ImageCodecInfo jpgEncoder=GetEncoder(ImageFormat.Jpeg);
 			Encoder myEncoder=Encoder.Quality;
@@ -34,7 +34,7 @@ namespace Galsavel.Framework.Imaging
 			return null;
 		}
 
-		public static void SaveAsPng(Bitmap bitmap, string fileName)
+		public static void SaveAsPng(this Bitmap bitmap, string fileName)
 		{
 			bitmap.Save(fileName, ImageFormat.Png);
 		}

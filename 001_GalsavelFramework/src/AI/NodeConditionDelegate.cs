@@ -1,0 +1,4 @@
+namespace Galsavel.Framework.AI
+{
+	public delegate bool NodeConditionDelegate();
+}

@@ -1,0 +1,7 @@
+namespace Galsavel.Framework.Easing {
+	public enum EaseMode {
+		In,
+		Out,
+		InOut
+	}
+}

@@ -1,0 +1,4 @@
+namespace Galsavel.Framework.IO
+{
+    public delegate void BufferChangeHandler(BufferLogger logger);
+}

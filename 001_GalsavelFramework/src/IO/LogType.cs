@@ -1,0 +1,8 @@
+namespace Galsavel.Framework.IO
+{
+    public enum LogType
+    {
+        Warning,
+        Error
+    }
+}

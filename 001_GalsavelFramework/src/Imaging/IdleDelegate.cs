@@ -1,0 +1,4 @@
+namespace Galsavel.Framework.Imaging
+{
+    public delegate void IdleDelegate();
+}

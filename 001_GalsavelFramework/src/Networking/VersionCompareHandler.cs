@@ -1,0 +1,4 @@
+namespace Galsavel.Framework.Networking
+{
+    public delegate void VersionCompareHandler(VersionChecker source, VersionInfo current, VersionInfo retrieved);
+}

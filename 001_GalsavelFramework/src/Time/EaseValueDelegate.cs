@@ -1,0 +1,4 @@
+namespace Galsavel.Framework.Time
+{
+	public delegate void EaseValueDelegate(Duration duration);
+}
