@@ -71,20 +71,17 @@ namespace JaldaNor
 
         /// <summary>
         /// Adds a region that copies Code when it is set and one that opens InfoLink when it is
-        /// set, side by side at the top right of the form.
+        /// set, one above the other at the right edge of the form.
         /// </summary>
         protected virtual void AddRegions()
         {
             int left = form.ClientSize.Width - 24;
 
-            if (!InfoLink.IsNullOrEmpty())
-            {
-                form.AddRegion(new InfoLinkRegion(form, new Rectangle(left, 4, 20, 20), null, InfoLink));
-                left -= 24;
-            }
-
             if (Code.Header != ChatLinkHeader.None)
                 form.AddRegion(new ChatLinkRegion(form, new Rectangle(left, 4, 20, 20), null, Code));
+
+            if (!InfoLink.IsNullOrEmpty())
+                form.AddRegion(new InfoLinkRegion(form, new Rectangle(left, 28, 20, 20), null, InfoLink));
         }
 
         protected virtual bool CheckCondition(TimeSpan now, TimeSpan timeOfDay)

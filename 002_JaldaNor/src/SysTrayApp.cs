@@ -271,6 +271,13 @@ namespace JaldaNor
 			base.OnLoad(e);
 		}
 
+		protected override void OnShown(EventArgs e)
+		{
+			// Mono shows the form after OnLoad returns, so it is hidden again once shown.
+			this.Visible = false;
+			base.OnShown(e);
+		}
+
 		private void version_OnCompare(VersionChecker source, VersionInfo current, VersionInfo retrieved)
 		{
 			// A zero retrieved version means no usable version was obtained, so no update notice
