@@ -246,6 +246,10 @@ namespace JaldaNor
 
 		protected override void OnLoad(EventArgs e)
 		{
+			// Mono raises Load a second time while the form is first shown; the setup runs once.
+			if (this.timer != null)
+				return;
+
 			Engine.Screen = Screen.FromControl(this);
 			// Hiding here in OnLoad keeps the host form from ever appearing on screen.
 			this.Visible = false; // Hide form, this program consists of tray menu and boss chest message boxes.
