@@ -55,14 +55,14 @@ namespace JaldaNor
             if (shownToolTip != null)
             {
                 shownToolTip.ToolTipTitle = toolTipTitle ?? "";
-                shownToolTip.SetToolTip(parent, toolTipText);
+                shownToolTip.Show(toolTipText, parent, area.Left, area.Bottom);
             }
         }
 
         public void HideToolTip()
         {
             if (shownToolTip != null)
-                shownToolTip.SetToolTip(parent, null);
+                shownToolTip.Hide(parent);
 
             shownToolTip = null;
         }
@@ -96,7 +96,7 @@ namespace JaldaNor
 
                 // A tooltip showing this region takes the new text at once.
                 if (shownToolTip != null)
-                    shownToolTip.SetToolTip(parent, toolTipText);
+                    shownToolTip.Show(toolTipText, parent, area.Left, area.Bottom);
             }
         }
 
