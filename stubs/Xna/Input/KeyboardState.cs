@@ -1,0 +1,55 @@
+// Stands in for XNA 4.0's Microsoft.Xna.Framework.Input.KeyboardState.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Microsoft.Xna.Framework.Input
+{
+    public struct KeyboardState
+    {
+        private readonly Keys[] pressed;
+
+        public KeyboardState(params Keys[] keys)
+        {
+            pressed = keys == null ? new Keys[0] : keys.Distinct().ToArray();
+        }
+
+        public bool IsKeyDown(Keys key)
+        {
+            return pressed != null && pressed.Contains(key);
+        }
+
+        public bool IsKeyUp(Keys key)
+        {
+            return !IsKeyDown(key);
+        }
+
+        public Keys[] GetPressedKeys()
+        {
+            return pressed == null ? new Keys[0] : (Keys[])pressed.Clone();
+        }
+
+        public static bool operator ==(KeyboardState a, KeyboardState b)
+        {
+            var pa = new HashSet<Keys>(a.GetPressedKeys());
+            return pa.SetEquals(b.GetPressedKeys());
+        }
+
+        public static bool operator !=(KeyboardState a, KeyboardState b)
+        {
+            return !(a == b);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is KeyboardState && this == (KeyboardState)obj;
+        }
+
+        public override int GetHashCode()
+        {
+            int hash = 0;
+            foreach (var key in GetPressedKeys())
+                hash ^= (int)key * 397;
+            return hash;
+        }
+    }
+}
