@@ -242,8 +242,6 @@ namespace Microsoft.Xna.Framework
             inFrame = true;
             try
             {
-                FrameworkDispatcher.Update();
-
                 totalGameTime += elapsed;
                 var gameTime = new GameTime(totalGameTime, elapsed);
                 Update(gameTime);

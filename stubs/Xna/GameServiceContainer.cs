@@ -27,12 +27,5 @@ namespace Microsoft.Xna.Framework
             services.TryGetValue(type, out provider);
             return provider;
         }
-
-        public void RemoveService(Type type)
-        {
-            if (type == null)
-                throw new ArgumentNullException("type");
-            services.Remove(type);
-        }
     }
 }

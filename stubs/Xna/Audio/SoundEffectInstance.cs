@@ -6,6 +6,8 @@ namespace Microsoft.Xna.Framework.Audio
 {
     public class SoundEffectInstance : IDisposable
     {
+        // The game thread and a buffer-filling thread may both use an instance.
+        internal readonly object sync = new object();
         private readonly SoundEffect effect;
         private SoundState state = SoundState.Stopped;
         private TimeSpan position;
@@ -20,17 +22,20 @@ namespace Microsoft.Xna.Framework.Audio
             this.effect = effect;
         }
 
-        public virtual SoundState State
+        public SoundState State
         {
             get
             {
-                Advance();
-                if (state == SoundState.Playing && effect != null && !IsLooped && position >= effect.Duration)
+                lock (sync)
                 {
-                    state = SoundState.Stopped;
-                    position = TimeSpan.Zero;
+                    Advance();
+                    if (state == SoundState.Playing && effect != null && position >= effect.Duration)
+                    {
+                        state = SoundState.Stopped;
+                        position = TimeSpan.Zero;
+                    }
+                    return state;
                 }
-                return state;
             }
         }
 
@@ -72,12 +77,13 @@ namespace Microsoft.Xna.Framework.Audio
             {
                 if (value < -1f || value > 1f)
                     throw new ArgumentOutOfRangeException("value");
-                Advance();
-                pitch = value;
+                lock (sync)
+                {
+                    Advance();
+                    pitch = value;
+                }
             }
         }
-
-        public virtual bool IsLooped { get; set; }
 
         public bool IsDisposed { get { return isDisposed; } }
 
@@ -88,44 +94,59 @@ namespace Microsoft.Xna.Framework.Audio
         {
             get
             {
-                Advance();
-                return position;
+                lock (sync)
+                {
+                    Advance();
+                    return position;
+                }
             }
         }
 
-        public virtual void Play()
+        public void Play()
         {
             CheckDisposed();
-            if (State == SoundState.Playing)
-                return;
-            if (state == SoundState.Stopped)
-                position = TimeSpan.Zero;
-            lastTimestamp = Stopwatch.GetTimestamp();
-            state = SoundState.Playing;
+            lock (sync)
+            {
+                if (State == SoundState.Playing)
+                    return;
+                if (state == SoundState.Stopped)
+                    position = TimeSpan.Zero;
+                lastTimestamp = Stopwatch.GetTimestamp();
+                state = SoundState.Playing;
+            }
         }
 
         public void Pause()
         {
             CheckDisposed();
-            if (State == SoundState.Playing)
-                state = SoundState.Paused;
+            lock (sync)
+            {
+                if (State == SoundState.Playing)
+                    state = SoundState.Paused;
+            }
         }
 
         public void Resume()
         {
             CheckDisposed();
-            if (state == SoundState.Paused)
+            lock (sync)
             {
-                lastTimestamp = Stopwatch.GetTimestamp();
-                state = SoundState.Playing;
+                if (state == SoundState.Paused)
+                {
+                    lastTimestamp = Stopwatch.GetTimestamp();
+                    state = SoundState.Playing;
+                }
             }
         }
 
         public virtual void Stop()
         {
             CheckDisposed();
-            state = SoundState.Stopped;
-            position = TimeSpan.Zero;
+            lock (sync)
+            {
+                state = SoundState.Stopped;
+                position = TimeSpan.Zero;
+            }
         }
 
         public void Dispose()

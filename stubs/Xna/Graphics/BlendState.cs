@@ -4,6 +4,6 @@ namespace Microsoft.Xna.Framework.Graphics
 {
     public class BlendState : GraphicsResource
     {
-        public static readonly BlendState AlphaBlend = new BlendState { Name = "BlendState.AlphaBlend" };
+        public static readonly BlendState AlphaBlend = new BlendState();
     }
 }

@@ -4,7 +4,7 @@ namespace Microsoft.Xna.Framework.Graphics
 {
     public class DepthStencilState : GraphicsResource
     {
-        public static readonly DepthStencilState Default = new DepthStencilState { Name = "DepthStencilState.Default" };
+        public static readonly DepthStencilState Default = new DepthStencilState();
 
         public DepthStencilState()
         {

@@ -15,8 +15,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public bool IsDisposed { get { return isDisposed; } }
 
-        public string Name { get; set; }
-
         public void Dispose()
         {
             Dispose(true);

@@ -4,11 +4,11 @@ namespace Microsoft.Xna.Framework.Graphics
 {
     public class SamplerState : GraphicsResource
     {
-        public static readonly SamplerState LinearClamp = new SamplerState { Name = "SamplerState.LinearClamp", Filter = TextureFilter.Linear, AddressU = TextureAddressMode.Clamp, AddressV = TextureAddressMode.Clamp };
+        public static readonly SamplerState LinearClamp = new SamplerState { Filter = TextureFilter.Linear, AddressU = TextureAddressMode.Clamp, AddressV = TextureAddressMode.Clamp };
 
-        public static readonly SamplerState PointClamp = new SamplerState { Name = "SamplerState.PointClamp", Filter = TextureFilter.Point, AddressU = TextureAddressMode.Clamp, AddressV = TextureAddressMode.Clamp };
+        public static readonly SamplerState PointClamp = new SamplerState { Filter = TextureFilter.Point, AddressU = TextureAddressMode.Clamp, AddressV = TextureAddressMode.Clamp };
 
-        public static readonly SamplerState PointWrap = new SamplerState { Name = "SamplerState.PointWrap", Filter = TextureFilter.Point, AddressU = TextureAddressMode.Wrap, AddressV = TextureAddressMode.Wrap };
+        public static readonly SamplerState PointWrap = new SamplerState { Filter = TextureFilter.Point, AddressU = TextureAddressMode.Wrap, AddressV = TextureAddressMode.Wrap };
 
         public SamplerState()
         {

@@ -65,11 +65,6 @@ namespace Microsoft.Xna.Framework.Graphics
                 Buffer.BlockCopy(bytes, y * r.Width * 4, pixels, ((r.Y + y) * width + r.X) * 4, r.Width * 4);
         }
 
-        public void GetData<T>(T[] data) where T : struct
-        {
-            GetData(0, null, data, 0, data.Length);
-        }
-
         public void GetData<T>(int level, Rectangle? rect, T[] data, int startIndex, int elementCount) where T : struct
         {
             Rectangle r = CheckRect(level, rect);
@@ -98,39 +93,50 @@ namespace Microsoft.Xna.Framework.Graphics
         public static Texture2D FromStream(GraphicsDevice graphicsDevice, Stream stream)
         {
             using (var image = new Bitmap(stream))
-            using (var bitmap = new Bitmap(image.Width, image.Height, PixelFormat.Format32bppArgb))
             {
-                using (var g = System.Drawing.Graphics.FromImage(bitmap))
+                // Indexed images are drawn into a 32 bit copy first; others are read as they are,
+                // since drawing would round partly transparent pixels.
+                Bitmap bitmap = image;
+                if ((image.PixelFormat & PixelFormat.Indexed) != 0)
                 {
-                    g.Clear(System.Drawing.Color.Transparent);
-                    g.DrawImage(image, 0, 0, image.Width, image.Height);
+                    bitmap = new Bitmap(image.Width, image.Height, PixelFormat.Format32bppArgb);
+                    using (var g = System.Drawing.Graphics.FromImage(bitmap))
+                        g.DrawImage(image, 0, 0, image.Width, image.Height);
                 }
 
-                var texture = new Texture2D(graphicsDevice, bitmap.Width, bitmap.Height);
-                var locked = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
                 try
                 {
-                    byte[] row = new byte[bitmap.Width * 4];
-                    for (int y = 0; y < bitmap.Height; y++)
+                    var texture = new Texture2D(graphicsDevice, bitmap.Width, bitmap.Height);
+                    var locked = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+                    try
                     {
-                        Marshal.Copy(locked.Scan0 + y * locked.Stride, row, 0, row.Length);
-                        int o = y * bitmap.Width * 4;
-                        // BGRA in memory to RGBA
-                        for (int x = 0; x < row.Length; x += 4)
+                        byte[] row = new byte[bitmap.Width * 4];
+                        for (int y = 0; y < bitmap.Height; y++)
                         {
-                            texture.pixels[o + x] = row[x + 2];
-                            texture.pixels[o + x + 1] = row[x + 1];
-                            texture.pixels[o + x + 2] = row[x];
-                            texture.pixels[o + x + 3] = row[x + 3];
+                            Marshal.Copy(locked.Scan0 + y * locked.Stride, row, 0, row.Length);
+                            int o = y * bitmap.Width * 4;
+                            // BGRA in memory to RGBA
+                            for (int x = 0; x < row.Length; x += 4)
+                            {
+                                texture.pixels[o + x] = row[x + 2];
+                                texture.pixels[o + x + 1] = row[x + 1];
+                                texture.pixels[o + x + 2] = row[x];
+                                texture.pixels[o + x + 3] = row[x + 3];
+                            }
                         }
                     }
+                    finally
+                    {
+                        bitmap.UnlockBits(locked);
+                    }
+
+                    return texture;
                 }
                 finally
                 {
-                    bitmap.UnlockBits(locked);
+                    if (bitmap != image)
+                        bitmap.Dispose();
                 }
-
-                return texture;
             }
         }
 

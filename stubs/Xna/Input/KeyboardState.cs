@@ -1,5 +1,4 @@
 // Stands in for XNA 4.0's Microsoft.Xna.Framework.Input.KeyboardState.
-using System.Collections.Generic;
 using System.Linq;
 
 namespace Microsoft.Xna.Framework.Input
@@ -26,30 +25,6 @@ namespace Microsoft.Xna.Framework.Input
         public Keys[] GetPressedKeys()
         {
             return pressed == null ? new Keys[0] : (Keys[])pressed.Clone();
-        }
-
-        public static bool operator ==(KeyboardState a, KeyboardState b)
-        {
-            var pa = new HashSet<Keys>(a.GetPressedKeys());
-            return pa.SetEquals(b.GetPressedKeys());
-        }
-
-        public static bool operator !=(KeyboardState a, KeyboardState b)
-        {
-            return !(a == b);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is KeyboardState && this == (KeyboardState)obj;
-        }
-
-        public override int GetHashCode()
-        {
-            int hash = 0;
-            foreach (var key in GetPressedKeys())
-                hash ^= (int)key * 397;
-            return hash;
         }
     }
 }
