@@ -1,0 +1,62 @@
+using System;
+using System.Drawing;
+using System.IO;
+using Galsavel.Framework.Easing;
+using Galsavel.Framework.Imaging;
+using Xunit;
+
+namespace Galsavel.Framework.Tests.Core
+{
+    public class ImagingTests
+    {
+        // F11: a frame made from a bitmap reads the GIF blocks the encoder wrote.
+        [Fact]
+        public void AnimatedGifFrameReadsEncodedBitmap()
+        {
+            // libgdiplus writes GIF87a: header, screen, global table, image (no graphics extension).
+            using (var bitmap = new Bitmap(5, 3))
+            {
+                using (var g = Graphics.FromImage(bitmap))
+                    g.Clear(Color.Red);
+                var frame = new AnimatedGifFrame(bitmap, TimeSpan.FromMilliseconds(100), new Point(2, 1));
+                Assert.Equal(new Size(5, 3), frame.Size);
+                Assert.Equal(5, frame.Width);
+                frame.Top = 4;
+                Assert.Equal(new Point(2, 4), frame.Location);
+            }
+        }
+
+        // F12: bounds, crop and save of a bitmap; colours from HSV; a graph of an easing.
+        [Fact]
+        public void ImageHelperFindsBoundsCropsAndSaves()
+        {
+            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "imgtest" + Path.GetRandomFileName())).FullName;
+            var bitmap = new Bitmap(10, 8);
+            bitmap.SetPixel(2, 3, Color.Red);
+            bitmap.SetPixel(6, 5, Color.Blue);
+            int idles = 0;
+            var bounds = ImageHelper.GetImageBounds(bitmap, () => idles++);
+            Assert.Equal(new Rectangle(2, 3, 5, 3), bounds);
+            Assert.True(idles > 0);
+
+            ImageHelper.Crop(ref bitmap, bounds);
+            bitmap.SaveAsPng(Path.Combine(dir, "a.png"));
+            bitmap.SaveAsJpeg(Path.Combine(dir, "a.jpg"), 100);
+            using (var png = new Bitmap(Path.Combine(dir, "a.png")))
+            {
+                Assert.Equal(new Size(5, 3), png.Size);
+                Assert.Equal(Color.Blue.ToArgb(), png.GetPixel(4, 2).ToArgb());
+            }
+            Assert.True(new FileInfo(Path.Combine(dir, "a.jpg")).Length > 0);
+            bitmap.Dispose();
+            Directory.Delete(dir, true);
+
+            float r, g, b;
+            HSV.ToRGB(120, 1, 1, out r, out g, out b);
+            Assert.Equal(new[] { 0f, 1f, 0f }, new[] { r, g, b });
+
+            using (var graph = Grapher.FromEasing(new CubicEase(), 40, 20))
+                Assert.Equal(new Size(40, 20), graph.Size);
+        }
+    }
+}
