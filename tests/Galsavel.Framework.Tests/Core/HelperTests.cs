@@ -60,6 +60,7 @@ namespace Galsavel.Framework.Tests.Core
             Assert.Equal(5, new XElement("a", new XAttribute("x", "5")).AttributeToInt("x"));
             Assert.Null(new XElement("a", new XAttribute("x", "y")).AttributeToFloat("x"));
             Assert.Null(new XElement("a").AttributeToString("x"));
+            Assert.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString(), Galsavel.Framework.IO.PathHelper.GetExecutableDirectory());
 
             var props = new PropertyValues(new Version(1, 2));
             Assert.Equal("System.Version", props.FullName);
