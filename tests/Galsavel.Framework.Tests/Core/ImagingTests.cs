@@ -55,8 +55,26 @@ namespace Galsavel.Framework.Tests.Core
             HSV.ToRGB(120, 1, 1, out r, out g, out b);
             Assert.Equal(new[] { 0f, 1f, 0f }, new[] { r, g, b });
 
-            using (var graph = Grapher.FromEasing(new CubicEase(), 40, 20))
-                Assert.Equal(new Size(40, 20), graph.Size);
+            using (var graph = Grapher.FromEasing(new CubicEase(), 200, 100))
+            {
+                Assert.Equal(new Size(200, 100), graph.Size);
+
+                // The dialog blocks until closed: a timer on its message loop reads and closes it.
+                string seen = null;
+                var timer = new System.Windows.Forms.Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    foreach (var f in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Cast<System.Windows.Forms.Form>(System.Windows.Forms.Application.OpenForms)))
+                    {
+                        seen = f.Text + " " + f.ClientSize;
+                        f.Close();
+                    }
+                };
+                timer.Start();
+                BitmapDialog.Show(graph, "ease");
+                timer.Dispose();
+                Assert.Equal("ease " + new Size(200, 100), seen);
+            }
         }
     }
 }
