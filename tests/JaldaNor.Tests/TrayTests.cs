@@ -72,6 +72,10 @@ namespace JaldaNor.Tests
             Engine.Options.TrayAction = TrayActions.HideShow;
             Call(app, "tray_Click", null, EventArgs.Empty);
             Assert.False(alpha.Visible);
+
+            // A hidden notice still closes once its window passes.
+            alpha.Update(TimeSpan.Zero, DateTime.UtcNow.TimeOfDay + TimeSpan.FromHours(1));
+            Assert.Null(alpha.Form);
             Close(app);
         }
 
