@@ -16,6 +16,7 @@ namespace JaldaNor
             : base(parent, area, toolTip, "Claim bonus chest", null, Resources.Images["icon_chest"])
         {
             this.boss = boss;
+            Claimed = Bosses.IsClaimed(boss);
             OnClick += ChestRegion_OnClick;
         }
 
