@@ -16,7 +16,7 @@ namespace JaldaNor.Tests
     /// static classes read from the working folder on first use): generated art, a schedule,
     /// boss data and item names.
     /// </summary>
-    public class ProgramFolder
+    public class ProgramFolder : IDisposable
     {
         public static readonly string Dir = Path.Combine(Path.GetTempPath(), "jaldanor-tests-" + Guid.NewGuid().ToString("N"));
         public const string Wiki = "open-wiki.sh";
@@ -41,6 +41,12 @@ namespace JaldaNor.Tests
 
             Directory.SetCurrentDirectory(Dir);
             Schedule(DateTime.UtcNow.TimeOfDay);
+        }
+
+        public void Dispose()
+        {
+            Directory.SetCurrentDirectory(Path.GetTempPath());
+            Directory.Delete(Dir, true);
         }
 
         /// <summary>
