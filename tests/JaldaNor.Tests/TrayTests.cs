@@ -33,6 +33,10 @@ namespace JaldaNor.Tests
             Assert.Equal(new[] { "Alpha", "Beta", "Gamma" }, menu.First().MenuItems.Cast<MenuItem>().Select(i => i.Text));
             Assert.True(Field<NotifyIcon>(app, "tray").Visible);
             Assert.Equal(3, Notifications(app).Count);
+
+            // -noupdate: no version check at load.
+            Call(app, "OnLoad", EventArgs.Empty);
+            Assert.Null(Field<Galsavel.Framework.Networking.VersionChecker>(app, "version"));
             Close(app);
         }
 
