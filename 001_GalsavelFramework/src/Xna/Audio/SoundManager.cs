@@ -32,11 +32,16 @@ namespace Galsavel.Framework.Xna.Audio {
 			// Effective volume is the product of three factors, each nominally 0..1; this path
 			// does not clamp.
 			instance.Instance.Volume = instance.BaseVolume * volume * masterVolume;
-			// Contains uses SFXInstance equality, so two wrappers of the same audio instance are
-			// stored once.
-			if (!instances.Contains(instance))
+			// IndexOf uses SFXInstance equality, so two wrappers of the same audio instance are
+			// stored once: the newer one (whose volume and fade its player now sets) replaces it.
+			int index = instances.IndexOf(instance);
+			if (index < 0)
 			{
 				instances.Add(instance);
+			}
+			else
+			{
+				instances[index] = instance;
 			}
 			if (instance.Instance.State == SoundState.Stopped)
 			{

@@ -443,18 +443,18 @@ namespace Galsavel.Framework.Xna.Fonts
 			TextureFont boldItalic = null;
 
 
-			// Only styles whose compiled .nfo.xnb file exists under the content root are loaded;
-			// the rest stay null.
-			if (System.IO.File.Exists(manager.RootDirectory + '/' + file + ".nfo.xnb"))
+			// Only styles whose .nfo asset exists under the content root are loaded; the rest stay
+			// null.
+			if (manager.Exists<TextureFontInfo>(file + ".nfo"))
 				normal = new TextureFont(manager.Load<TextureFontInfo>(file + ".nfo"), manager.Load<Texture2D>(file));
 
-			if (System.IO.File.Exists(manager.RootDirectory + '/' + file + " bold.nfo.xnb"))
+			if (manager.Exists<TextureFontInfo>(file + " bold.nfo"))
 				bold = new TextureFont(manager.Load<TextureFontInfo>(file + " bold.nfo"), manager.Load<Texture2D>(file + " bold"));
 
-			if (System.IO.File.Exists(manager.RootDirectory + '/' + file + " italic.nfo.xnb"))
+			if (manager.Exists<TextureFontInfo>(file + " italic.nfo"))
 				italic = new TextureFont(manager.Load<TextureFontInfo>(file + " italic.nfo"), manager.Load<Texture2D>(file + " italic"));
 
-			if (System.IO.File.Exists(manager.RootDirectory + '/' + file + " bold italic.nfo.xnb"))
+			if (manager.Exists<TextureFontInfo>(file + " bold italic.nfo"))
 				boldItalic = new TextureFont(manager.Load<TextureFontInfo>(file + " bold italic.nfo"), manager.Load<Texture2D>(file + " bold italic"));
 
 

@@ -1,0 +1,3 @@
+namespace Galsavel.Framework.Xna.Audio {
+	public delegate void MusicLoadedDelegate(Music music);
+}
