@@ -1,10 +1,9 @@
 using System;
 using Microsoft.Xna.Framework.Audio;
-using NVorbis;
 
 namespace Galsavel.Framework.Xna.Audio {
 	/// <summary>
-	/// Decodes an Ogg Vorbis file with NVorbis into the buffers of a DynamicSoundEffectInstance.
+	/// Decodes an Ogg Vorbis file (through OggReader) into the buffers of a DynamicSoundEffectInstance.
 	/// Music calls ReadBuffer from its background thread and Update from the game thread, both
 	/// under its lock. Until Music starts it (started), the sound is held paused while the first
 	/// buffers fill (buffering); after that, running dry pauses it so that Music resumes from
@@ -12,7 +11,7 @@ namespace Galsavel.Framework.Xna.Audio {
 	/// </summary>
 	public class OggMusic {
 
-		public VorbisReader reader;
+		public OggReader reader;
 		public DynamicSoundEffectInstance sound;
 		public bool started = false;
 		public bool buffering = true;
@@ -28,7 +27,7 @@ namespace Galsavel.Framework.Xna.Audio {
 		/// </summary>
 		public OggMusic(string filename, int bufferCount) {
 			this.bufferCount = bufferCount;
-			reader = new VorbisReader(filename);
+			reader = new OggReader(filename);
 			sound = new DynamicSoundEffectInstance(reader.SampleRate, reader.Channels == 1 ? AudioChannels.Mono : AudioChannels.Stereo);
 			samples = new float[reader.SampleRate / 10 * reader.Channels];
 			bytes = new byte[samples.Length * 2];

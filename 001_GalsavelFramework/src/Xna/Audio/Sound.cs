@@ -54,10 +54,11 @@ namespace Galsavel.Framework.Xna.Audio {
 			if (pitchShift == 0f)
 				return 0f;
 			if (stepped) {
-				if (Math.Abs((step + 1) * pitchShift) > 1f)
-					step = -1;
+				float pitch = step * pitchShift;
 				step++;
-				return step * pitchShift;
+				if (Math.Abs(step * pitchShift) > 1f)
+					step = 0;
+				return pitch;
 			}
 			return Calc.Clamp(((float)random.NextDouble() * 2f - 1f) * pitchShift, -1f, 1f);
 		}
