@@ -187,6 +187,14 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
 	public class FullscreenOption : GameOption<bool>
 	{
 		private ResolutionOption resolutionOption;
+
+		/// <summary>
+		/// Link a ResolutionOption through the ResolutionOption property to have its choice list
+		/// follow this option.
+		/// </summary>
+		public FullscreenOption(string key, string text, bool defaultValue, OptionChangedHandler onChange, string description = null, string category = null)
+			: base(key, text, defaultValue, onChange, null, description, null, category) { }
+
 		/// <summary>
 		/// After a change the linked resolution entry rebuilds its list for the new fullscreen
 		/// state.
@@ -235,6 +243,35 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
 			new Microsoft.Xna.Framework.Point(2560, 1440),
 			new Microsoft.Xna.Framework.Point(2560, 1600),
 		};
+
+		/// <summary>
+		/// Fullscreen choices are the adapter's supported modes; windowed choices are the standard
+		/// modes that fit the desktop, plus the default resolution. The list for the given
+		/// fullscreen state is built at once; onChange is attached afterwards, so it is not called
+		/// during construction.
+		/// </summary>
+		public ResolutionOption(string key, string text, Microsoft.Xna.Framework.Point defaultResolution, bool fullscreen, OptionChangedHandler onChange, string description = null, string category = null)
+			: base(key, text, defaultResolution.X + "x" + defaultResolution.Y, (OptionChangedHandler)null, null, description, null, category)
+		{
+			this.defaultResolution = defaultResolution;
+			Microsoft.Xna.Framework.Graphics.GraphicsAdapter adapter = Microsoft.Xna.Framework.Graphics.GraphicsAdapter.DefaultAdapter;
+			this.desktopResolution = new Microsoft.Xna.Framework.Point(adapter.CurrentDisplayMode.Width, adapter.CurrentDisplayMode.Height);
+
+			this.fullscreenDisplayModes = new HashSet<string>();
+			foreach(Microsoft.Xna.Framework.Graphics.DisplayMode mode in adapter.SupportedDisplayModes[Microsoft.Xna.Framework.Graphics.SurfaceFormat.Color])
+				this.fullscreenDisplayModes.Add(ModeToString(new Microsoft.Xna.Framework.Point(mode.Width, mode.Height)));
+
+			this.windowedDisplayModes = new HashSet<string>();
+			foreach(var mode in standardDisplayModes)
+				if(mode.X <= this.desktopResolution.X && mode.Y <= this.desktopResolution.Y)
+					this.windowedDisplayModes.Add(ModeToString(mode));
+			this.windowedDisplayModes.Add(ModeToString(defaultResolution));
+
+			this.DisplayModes(fullscreen);
+
+			if(onChange != null)
+				OnChange += onChange;
+		}
 
 		private ResolutionOptionsChangeHandler resolutionOptionsChanged;
 		public event ResolutionOptionsChangeHandler OnResolutionOptionsChanged

@@ -1,0 +1,12 @@
+namespace Galsavel.Framework.Xna.GUI
+{
+	/// <summary>
+	/// Horizontal placement of text inside its area.
+	/// </summary>
+	public enum HorizontalAlign
+	{
+		Left,
+		Center,
+		Right
+	}
+}

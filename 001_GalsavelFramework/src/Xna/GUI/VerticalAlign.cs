@@ -1,0 +1,12 @@
+namespace Galsavel.Framework.Xna.GUI
+{
+	/// <summary>
+	/// Vertical placement of text inside its area.
+	/// </summary>
+	public enum VerticalAlign
+	{
+		Top,
+		Center,
+		Bottom
+	}
+}

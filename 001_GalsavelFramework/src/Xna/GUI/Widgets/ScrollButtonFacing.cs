@@ -1,0 +1,13 @@
+namespace Galsavel.Framework.Xna.GUI.Widgets
+{
+	/// <summary>
+	/// Direction a ScrollButton points to.
+	/// </summary>
+	public enum ScrollButtonFacing
+	{
+		Up,
+		Down,
+		Left,
+		Right
+	}
+}
