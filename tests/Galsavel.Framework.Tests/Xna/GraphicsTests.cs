@@ -46,11 +46,11 @@ namespace Galsavel.Framework.Tests.Xna
 			var texture = Texture(Device());
 			var palette = new Palette(texture, 12, 4, 4, 8);
 			var pixels = new Color[6];
-			texture.GetData(pixels);
+			texture.GetData(0, null, pixels, 0, 6);
 
 			texture.SetData(pixels.Select(c => palette.GetPaletteColor(c, c, c)).ToArray());
 
-			texture.GetData(pixels);
+			texture.GetData(0, null, pixels, 0, 6);
 			// White clamps to the top band (3 * 48), red is hue 0 / full saturation / band 2,
 			// black is index 0 and grey lands in the grey run from 248.
 			Assert.Equal(new byte[] { 144, 132, 0, 252 }, pixels.Take(4).Select(c => c.R).ToArray());
