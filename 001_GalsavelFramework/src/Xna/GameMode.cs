@@ -153,9 +153,10 @@ namespace Galsavel.Framework.Xna
 				// doesn't stall while the file is written.
 				System.Drawing.Bitmap screen = manager.ScreenshotTarget.ToBitmap();
 				// The save thread owns the bitmap; its arguments are screen, path and the PNG
-				// flag, in the order SaveTexture reads them.
+				// flag, in the order SaveTexture reads them. The path is joined with the platform's
+				// separator, since the image is written by native code that maps no backslashes.
 				Thread thread = new Thread(new ParameterizedThreadStart(SaveTexture));
-				object[] data = new object[] { screen, "screenshots\\" + file, screenshotPng };
+				object[] data = new object[] { screen, Path.Combine("screenshots", file), screenshotPng };
 				thread.Start(data);
 
 				// Render screen shot
