@@ -37,6 +37,36 @@ namespace Galsavel.Framework.Tests.Xna
 			}
 		}
 
+		private class StepMode : SteppedGameMode
+		{
+			private readonly System.Collections.Generic.List<string> log;
+
+			public StepMode(TestGame game) : base(TimeSpan.FromMilliseconds(100), game)
+			{
+				log = game.Log;
+			}
+
+			protected override void Step(TimeSpan totalGameTime) { log.Add("step " + totalGameTime.TotalMilliseconds); }
+			protected override void Interpolate(float alpha) { log.Add("alpha " + alpha); }
+		}
+
+		[Fact]
+		public void SteppedGameModeRunsFixedStepsOnTheGameClock()
+		{
+			using (var game = new TestGame(320, 200))
+			{
+				game.First = g => new StepMode(g);
+				game.TargetElapsedTime = TimeSpan.FromMilliseconds(250);
+				game.Tick();
+				game.Tick();
+				game.Tick();
+
+				Assert.Equal(new[] { "step 250", "alpha 0", "step 350", "step 450", "alpha 0.5",
+					"step 550", "step 650", "step 750", "alpha 0" }, game.Log);
+				Assert.Equal(TimeSpan.FromMilliseconds(750), Timing.GameTime);
+			}
+		}
+
 		[Fact]
 		public void ResolutionFullscreenBoxesVsyncAndWindowPositionReachTheDevice()
 		{
