@@ -34,7 +34,7 @@ namespace Galsavel.Framework.Tests.Gui
     /// </summary>
     sealed class GuiHarness : IDisposable
     {
-        public readonly GuiGame Game;
+        public readonly GameManager Game;
         public readonly GUIManager Gui;
         public readonly Font Font;
         public readonly TypedText Typed = new TypedText();
@@ -44,9 +44,9 @@ namespace Galsavel.Framework.Tests.Gui
         int mouseX, mouseY, wheel;
         bool left, right;
 
-        public GuiHarness()
+        public GuiHarness(GameManager game = null)
         {
-            Game = new GuiGame();
+            Game = game ?? new GuiGame();
             Game.Tick();
             Font = MakeFont(Game.GraphicsDevice);
             Game.InitializeGUI(Font);

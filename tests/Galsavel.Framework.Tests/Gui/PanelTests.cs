@@ -138,6 +138,39 @@ namespace Galsavel.Framework.Tests.Gui
         }
 
         [Fact]
+        public void KeybindControlRebindsThroughTheGameWhichRefusesReservedKeysAndCancelsOnEscape()
+        {
+            var game = new Galsavel.Framework.Tests.Xna.TestGame(800, 600);
+            using (var h = new GuiHarness(game))
+            {
+                var menu = new OptionsMenu(typeof(Action), h.Font, Color.Black, h.Texture(16, 16), h.Texture(16, 16), h.Texture(16, 16),
+                    h.Texture(100, 16), h.Texture(100, 16), game.RequestKeybind, 0, 0, 600, 400);
+                var jump = new Keybind(Action.Jump, "Jump", null, false, new ButtonOrKey(Keys.Space));
+                menu.AddKeybind(jump);
+                menu.Reorder();
+                h.Gui.Add(menu);
+
+                // The Jump row's first slot; the game's mode then captures the next input.
+                h.Click(250, 18);
+                Keyboard.SetState(new KeyboardState(Keys.F12));
+                game.Tick();
+                Assert.Equal(new ButtonOrKey(Keys.Space), jump.GetBind(0));
+                Keyboard.SetState(new KeyboardState(Keys.B));
+                game.Tick();
+                Assert.Equal(new ButtonOrKey(Keys.B), jump.GetBind(0));
+                h.Frame();
+                Assert.Contains("JumpB", h.Drawn());
+
+                Keyboard.SetState(new KeyboardState());
+                h.Click(250, 18);
+                Keyboard.SetState(new KeyboardState(Keys.Escape));
+                game.Tick();
+                Assert.Equal(new ButtonOrKey(Keys.B), jump.GetBind(0));
+                Assert.Null(h.Gui.FocussedWidget);
+            }
+        }
+
+        [Fact]
         public void RevertTimerWindowCountsDownAndRevertsAnUnconfirmedChange()
         {
             string file = TempFile();
