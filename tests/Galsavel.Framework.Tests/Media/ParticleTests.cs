@@ -90,6 +90,11 @@ namespace Galsavel.Framework.Tests.Media
                 var draws = media.GraphicsDevice.SpriteBatches.SelectMany(b => b.Draws).ToArray();
                 Assert.Equal(new[] { far.Texture.Texture, near.Texture.Texture }, draws.Select(d => d.Texture));
                 Assert.Equal(new[] { 5f, 0f }, draws.Select(d => d.Position.X));
+
+                // Unsorted, emitters are grouped by texture; each is still drawn.
+                media.GraphicsDevice.Present();
+                system.Render2D(ParticleSortQuality.None, Project);
+                Assert.Equal(2, media.GraphicsDevice.SpriteBatches.SelectMany(b => b.Draws).Count());
             }
         }
     }

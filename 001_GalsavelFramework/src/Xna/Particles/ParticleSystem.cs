@@ -106,9 +106,10 @@ namespace Galsavel.Framework.Xna.Particles {
 			// Sort the emitters by whatever method:
 			if ( sortQuality == ParticleSortQuality.None ) {
 				// With no depth sort, emitters are grouped by texture and blend state so
-				// consecutive emitters can share one sprite batch.
+				// consecutive emitters can share one sprite batch (textures group by identity: they
+				// have no order of their own).
 				sortedEmitters = emitters.Where(e => e.Count > 0)
-					.OrderBy(e => e.Texture.Texture).ThenBy(e => e.Blend.GetIdentifier());
+					.OrderBy(e => e.Texture.Texture.GetHashCode()).ThenBy(e => e.Blend.GetIdentifier());
 			} else if ( sortQuality == ParticleSortQuality.Emitter || sortQuality == ParticleSortQuality.Particle ) {
 				// Descending Z puts the largest depth first.
 				sortedEmitters = emitters.Where(e => e.Count > 0)
