@@ -31,8 +31,6 @@ namespace Microsoft.Xna.Framework
 
         public byte A { get { return (byte)(packedValue >> 24); } set { packedValue = (packedValue & 0x00FFFFFF) | ((uint)value << 24); } }
 
-        public uint PackedValue { get { return packedValue; } set { packedValue = value; } }
-
         public static Color Black { get { return new Color(0, 0, 0, 255); } }
 
         public static Color Gray { get { return new Color(128, 128, 128, 255); } }

@@ -16,8 +16,6 @@ namespace Galsavel.Framework.Easing {
 			return (Math.Exp(exponent*t) - 1)/(Math.Exp(exponent) - 1);
 		}
 
-		public double Exponent { get { return exponent; } set { exponent = value; } }
-
 		double exponent;
 	}
 }

@@ -10,7 +10,6 @@ namespace Galsavel.Framework.Xna
 	public static class Timing
 	{
 		private static TimeSpan gameTime;
-		private static TimeSpan realTime;
 		private static DurationPool gameDurations = new DurationPool();
 		private static DurationPool realDurations = new DurationPool();
 
@@ -22,7 +21,6 @@ namespace Galsavel.Framework.Xna
 
 		public static void SetRealTime(TimeSpan time)
 		{
-			realTime = time;
 			realDurations.SetTime(time);
 		}
 
@@ -47,11 +45,6 @@ namespace Galsavel.Framework.Xna
 		public static TimeSpan GameTime
 		{
 			get { return gameTime; }
-		}
-
-		public static TimeSpan RealTime
-		{
-			get { return realTime; }
 		}
 
 		public static DurationPool GameDurations
