@@ -8,7 +8,7 @@ namespace Galsavel.Framework
         public static TimeSpan Multiply (this TimeSpan time, double scalar)
         {
             // Ticks are rounded, not truncated; the result is off by at most half a tick.
-            return TimeSpan.FromTicks (Calc.Round (time.Ticks*scalar));
+            return TimeSpan.FromTicks ((long)Math.Round (time.Ticks*scalar));
         }
 
         public static double Divide (this TimeSpan time, TimeSpan divTime)

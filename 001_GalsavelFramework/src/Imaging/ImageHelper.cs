@@ -132,7 +132,7 @@ namespace Galsavel.Framework.Imaging
 				byte[] byteData=data.Bytes;
 
 				Point topLeft=new Point(-1, -1);
-				Point bottomRight=new Point(bitmap.Width, bitmap.Height);
+				Point bottomRight=new Point(0, 0);
 
 				int offset=3;
 
@@ -158,8 +158,11 @@ namespace Galsavel.Framework.Imaging
 						onIdle();
 				}
 
-				// Rows are scanned only from the left bound found above. On a fully transparent
-				// image that bound stays -1.
+				// A fully transparent image has no bounds: an empty rectangle at 0.
+				if (topLeft.X==-1)
+					return Rectangle.Empty;
+
+				// Rows are scanned only from the left bound found above.
 				for (int y=0; y<bitmap.Height; y++)
 				{
 					offset=y*data.Stride+topLeft.X*4+3;
@@ -199,7 +202,7 @@ namespace Galsavel.Framework.Imaging
 						offset+=data.Stride;
 					}
 
-					if (bottomRight.X<bitmap.Width)
+					if (bottomRight.X>0)
 						break;
 
 					if (onIdle!=null)
@@ -221,7 +224,7 @@ namespace Galsavel.Framework.Imaging
 						offset+=4; // assume 32bpp argb
 					}
 
-					if (bottomRight.Y<bitmap.Height)
+					if (bottomRight.Y>0)
 						break;
 
 					if (onIdle!=null)

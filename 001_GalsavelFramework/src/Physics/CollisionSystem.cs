@@ -21,10 +21,5 @@ namespace Galsavel.Framework.Physics
             obj.Active = false;
             activeObjects.Remove(obj);
         }
-
-        public IEnumerable<IWorldObject> ActiveObjects
-        {
-            get { return activeObjects; }
-        }
     }
 }

@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework;
-using Galsavel.Framework.Diagnostics;
 
 namespace Galsavel.Framework.Physics
 {
@@ -97,10 +96,10 @@ namespace Galsavel.Framework.Physics
         /// </summary>
         public virtual void BroadPhase()
         {
-            // The volume is skipped only when the shape has stayed still across two checks. After
-            // a move, FinishedCollision changes lastPosition, so the next BroadPhase recalculates
-            // once more before it stops.
-            if (oldLastPosition == lastPosition && lastPosition == position)
+            // The volume is skipped only when the shape has one and has stayed still across two
+            // checks. After a move, FinishedCollision changes lastPosition, so the next BroadPhase
+            // recalculates once more before it stops.
+            if (volume != null && oldLastPosition == lastPosition && lastPosition == position)
                 return;
 
             CalculateBoundingVolume();

@@ -52,8 +52,8 @@ namespace Galsavel.Framework.Xml
             }
             else
             {
-                // parse the xml as normal
-                type = xml.Parse((Type)null);
+                // parse the xml as normal, as T where it can be converted to T
+                type = xml.Parse(typeof(T));
             }
 
             // A missing or null value gives null rather than the default of T.

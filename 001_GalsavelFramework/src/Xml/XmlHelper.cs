@@ -116,7 +116,8 @@ namespace Galsavel.Framework.Xml
         /// <summary>
         /// Reads an element written by the ToXml family: the key is its "name" attribute, the value
         /// is parsed by the element name ("Null" gives null). An "Enum" element needs its enum
-        /// type; a Rectangle or Point comes back as Integration.Rect or Integration.Pnt.
+        /// type; a Color, Rectangle or Point comes back as Integration.Colour, Rect or Pnt, or as
+        /// the XNA or System.Drawing type that type names.
         /// </summary>
         public static KeyValuePair<string, object> Parse(this XElement ele, Type type)
         {
@@ -156,6 +157,12 @@ namespace Galsavel.Framework.Xml
                 default:
                     throw new XmlFormatException(string.Format("Unknown value element '{0}'.", ele.Name));
             }
+
+            // Colour, Rect and Pnt convert implicitly to the type the caller names.
+            var convert = value == null || type == null || type.IsInstanceOfType(value) ? null
+                : value.GetType().GetMethods().FirstOrDefault(m => m.Name == "op_Implicit" && m.ReturnType == type);
+            if (convert != null)
+                value = convert.Invoke(null, new[] { value });
 
             return new KeyValuePair<string, object>(ele.AttributeToString("name"), value);
         }

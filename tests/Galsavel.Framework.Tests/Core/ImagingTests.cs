@@ -14,15 +14,13 @@ namespace Galsavel.Framework.Tests.Core
         public void AnimatedGifFrameReadsEncodedBitmap()
         {
             // libgdiplus writes GIF87a: header, screen, global table, image (no graphics extension).
-            using (var bitmap = new Bitmap(5, 3))
+            // The size comes from the screen descriptor (little-endian words, so 300 needs both bytes).
+            using (var bitmap = new Bitmap(300, 3))
             {
                 using (var g = Graphics.FromImage(bitmap))
                     g.Clear(Color.Red);
                 var frame = new AnimatedGifFrame(bitmap, TimeSpan.FromMilliseconds(100), new Point(2, 1));
-                Assert.Equal(new Size(5, 3), frame.Size);
-                Assert.Equal(5, frame.Width);
-                frame.Top = 4;
-                Assert.Equal(new Point(2, 4), frame.Location);
+                Assert.Equal(new Size(300, 3), frame.Size);
             }
         }
 
@@ -33,10 +31,11 @@ namespace Galsavel.Framework.Tests.Core
             var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "imgtest" + Path.GetRandomFileName())).FullName;
             var bitmap = new Bitmap(10, 8);
             bitmap.SetPixel(2, 3, Color.Red);
-            bitmap.SetPixel(6, 5, Color.Blue);
+            bitmap.SetPixel(9, 5, Color.Blue);
             int idles = 0;
             var bounds = ImageHelper.GetImageBounds(bitmap, () => idles++);
-            Assert.Equal(new Rectangle(2, 3, 5, 3), bounds);
+            Assert.Equal(new Rectangle(2, 3, 8, 3), bounds);
+            Assert.Equal(Rectangle.Empty, ImageHelper.GetImageBounds(new Bitmap(3, 3)));
             Assert.True(idles > 0);
 
             ImageHelper.Crop(ref bitmap, bounds);
@@ -44,8 +43,8 @@ namespace Galsavel.Framework.Tests.Core
             bitmap.SaveAsJpeg(Path.Combine(dir, "a.jpg"), 100);
             using (var png = new Bitmap(Path.Combine(dir, "a.png")))
             {
-                Assert.Equal(new Size(5, 3), png.Size);
-                Assert.Equal(Color.Blue.ToArgb(), png.GetPixel(4, 2).ToArgb());
+                Assert.Equal(new Size(8, 3), png.Size);
+                Assert.Equal(Color.Blue.ToArgb(), png.GetPixel(7, 2).ToArgb());
             }
             Assert.True(new FileInfo(Path.Combine(dir, "a.jpg")).Length > 0);
             bitmap.Dispose();

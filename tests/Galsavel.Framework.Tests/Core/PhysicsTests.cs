@@ -27,9 +27,10 @@ namespace Galsavel.Framework.Tests.Core
             var world = new CollisionSystem();
             var ball = new Ball { World = world };
             ball.Activate();
-            Assert.Contains(ball, world.ActiveObjects);
             Assert.True(ball.Active);
 
+            ball.BroadPhase();
+            Assert.Equal(new Vector3(-1, -1, -1), ball.Volume.Min);
             ball.UpdatePosition();
             ball.BroadPhase();
             Assert.Equal(new Vector3(0, 1, 2), ball.Volume.Min);
@@ -38,10 +39,9 @@ namespace Galsavel.Framework.Tests.Core
             Assert.Equal(new Vector3(5, 5, 5), ball.Provided);
             ball.BroadPhase();
             ball.BroadPhase();
-            Assert.Equal(2, ball.Volumes);
+            Assert.Equal(3, ball.Volumes);
 
             ball.Deactivate();
-            Assert.Empty(world.ActiveObjects);
             Assert.False(ball.Active);
 
             var collider = new Collider(ball, new Vector3(1, 1, 1)) { Solver = new Solver() };

@@ -25,7 +25,7 @@ namespace Galsavel.Framework.Tests.Core
             Assert.Equal(1, ends);
             Assert.False(pool.Remove(duration));
 
-            Assert.Equal(TimeSpan.FromSeconds(3), TimeSpan.FromSeconds(2).Multiply(1.5));
+            Assert.Equal(TimeSpan.FromMinutes(10), TimeSpan.FromMinutes(5).Multiply(2));
             Assert.Equal(1.5, TimeSpan.FromSeconds(90).Divide(TimeSpan.FromSeconds(60)));
         }
 

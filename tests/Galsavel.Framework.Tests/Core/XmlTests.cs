@@ -22,6 +22,7 @@ namespace Galsavel.Framework.Tests.Core
             files.Add("area", new Microsoft.Xna.Framework.Rectangle(1, 2, 3, 4).ToXml("windowArea"));
             files.Add("maybe", ((int?)null).ToXml());
             files.Add("list", IEnumerableToXml.ToXml(new List<int> { 3, 1, 2 }, "list"));
+            files.Add("colours", IEnumerableToXml.ToXml(new List<Microsoft.Xna.Framework.Color> { new Microsoft.Xna.Framework.Color(255, 0, 0) }, "colours"));
             files.Save(file);
 
             var loaded = new XmlFileCollection();
@@ -37,6 +38,10 @@ namespace Galsavel.Framework.Tests.Core
             var list = new List<int>();
             XElementToICollection.FromXml(list, loaded["list"]);
             Assert.Equal(new[] { 3, 1, 2 }, list);
+            var colours = new List<Microsoft.Xna.Framework.Color>();
+            XElementToICollection.FromXml(colours, loaded["colours"]);
+            Assert.Equal(new[] { new Microsoft.Xna.Framework.Color(255, 0, 0) }, colours);
+            Assert.Equal(new System.Drawing.Rectangle(1, 2, 3, 4), ((System.Drawing.Rectangle?)null).FromXml(loaded["area"]));
             Directory.Delete(dir, true);
         }
 

@@ -6,7 +6,6 @@ using Galsavel.Framework.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using ICSharpCode.SharpZipLib.Zip;
-using Galsavel.Framework.Maths;
 
 namespace Galsavel.Framework.Xna.Audio {
 	/// <summary>

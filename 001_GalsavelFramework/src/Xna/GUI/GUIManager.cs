@@ -8,7 +8,6 @@ using Galsavel.Framework.Xna.Input;
 using Galsavel.Framework.Xna.Fonts;
 using System.Xml.Linq;
 using Galsavel.Framework.IO;
-using Galsavel.Framework.Xna.GUI.Animations;
 
 namespace Galsavel.Framework.Xna.GUI
 {
