@@ -291,12 +291,11 @@ namespace Galsavel.Framework.Xna {
 		}
 
         /// <summary>
-        /// Unlike ToBitmap, rect is passed without GetSource, so it is in texture coordinates, not
-        /// region coordinates.
+        /// As in ToBitmap, rect is in region coordinates.
         /// </summary>
         public byte[] ToBytes(Rectangle rect)
         {
-            return Texture.ToBytes(rect);
+            return Texture.ToBytes(GetSource(rect));
 		}
 
         public byte[] ToBytes(System.Drawing.Rectangle rect)

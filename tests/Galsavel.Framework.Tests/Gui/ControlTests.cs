@@ -104,6 +104,8 @@ namespace Galsavel.Framework.Tests.Gui
                 h.Click(14, 15);
                 Assert.Equal(new[] { "b", "a", "c" }, values);
                 Assert.Equal("<>c", h.Drawn());
+                // An empty list of a reference type shows an empty label.
+                new ListWidget<string>("empty", h.Font, 10, 40, 200, new List<string>());
             }
         }
 

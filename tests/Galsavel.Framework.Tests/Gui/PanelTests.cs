@@ -38,7 +38,7 @@ namespace Galsavel.Framework.Tests.Gui
         {
             using (var h = new GuiHarness())
             {
-                var console = new ConsoleWidget(h.Font, 16, 0, 0, 400, 5, 0.66f, true);
+                var console = new ConsoleWidget(h.Font, 16, 0, 0, 300, 5, 0.66f, true);
                 var sums = new List<int>();
                 console.AddCommand("add", "Adds two numbers", (cmd, args) =>
                 {
@@ -61,6 +61,13 @@ namespace Galsavel.Framework.Tests.Gui
                 // Enter left the input; typing goes nowhere until it is clicked again.
                 h.Type("add 1 1\r");
                 Assert.Single(sums);
+
+                // help wraps its listing after the "Available commands: " it starts with.
+                h.Click(10, 95);
+                h.Type("help\r");
+                Thread.Sleep(150);
+                h.Frame();
+                Assert.EndsWith("Availablecommands:add[Int32][Int32],help", h.Drawn());
             }
         }
 
@@ -215,8 +222,9 @@ namespace Galsavel.Framework.Tests.Gui
         {
             using (var h = new GuiHarness())
             {
-                var props = new PropertiesWidget(h.Font, 16, 300, 400, new[] { new PropertyValues(new Ship()) }, "props");
+                var props = new PropertiesWidget(h.Font, 16, 300, 400, new PropertyValues[0], "props");
                 h.Gui.Add(props);
+                props.AddProperties(new PropertyValues(new Ship()));
                 h.Frame();
                 Assert.Contains("NameKestrel", h.Drawn());
                 Assert.Contains("Speed12", h.Drawn());

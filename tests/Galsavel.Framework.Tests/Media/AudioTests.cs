@@ -94,9 +94,8 @@ namespace Galsavel.Framework.Tests.Media
                 {
                     SoundManager.MasterVolume = 0.5f;
                     SoundScheduler.Update(clock.Elapsed);
-                    // The general manager's own volume follows the master volume, which then
-                    // applies once more: 0.5 * 0.5 * 0.5.
-                    Assert.Equal(0.125f, instance.Volume);
+                    // The sound's own volume times the master volume: 0.5 * 0.5.
+                    Assert.Equal(0.25f, instance.Volume);
                 }
                 finally
                 {

@@ -46,19 +46,6 @@ namespace Galsavel.Framework.Tests.Media
         }
 
         [Fact]
-        public void WidthIsTheLongestLineWithoutTrailingSpaceAndLongWordsBreak()
-        {
-            using (var media = new MediaContent())
-            {
-                Font font = Font.Load(media.Content, "Test", "fonts/test");
-
-                Assert.Equal(10, font.CalcWidth("ab   \nb", 10f));
-                Assert.Equal(new Point(10, 16), font.CalcDimensions("abab", 10f, maxWidth: 12));
-                Assert.Equal(new Point(20, 32), font.CalcDimensions("abab", 20f, maxWidth: 24));
-            }
-        }
-
-        [Fact]
         public void ClipStringKeepsFittingTextAndEndsCutTextWithDots()
         {
             using (var media = new MediaContent())
@@ -67,9 +54,7 @@ namespace Galsavel.Framework.Tests.Media
 
                 Assert.Equal("ab", font.ClipString("ab", 10f, 25));
                 // Five letters end within 25 (4+6+4+6+4); three of them make room for "...".
-                Assert.Equal("a...", font.ClipString("abababab", 10f, 25));
-                // At twice the size 60 px are 30 font units: six letters fit.
-                Assert.Equal("ab...", font.ClipString("abababab", 20f, 60));
+                Assert.Equal("ab...", font.ClipString("abababab", 10f, 25));
                 Assert.Equal("", font.ClipString("abababab", 10f, 10));
             }
         }

@@ -62,13 +62,14 @@ namespace Galsavel.Framework.Tests.Media
 
                 Particle first = emitter.EmitParticle();
                 emitter.EmitParticle();
+                emitter.EmitParticle();
                 Assert.False(first.Dead);
                 emitter.EmitParticle();
 
                 Assert.True(first.Dead);
                 system.Update(TimeSpan.Zero);
                 system.Update(TimeSpan.FromSeconds(0.01));
-                Assert.Equal(2, emitter.Count);
+                Assert.Equal(3, emitter.Count);
             }
         }
 

@@ -36,8 +36,8 @@ namespace Galsavel.Framework.Tests.Xna
 				Assert.Equal(System.Drawing.Color.FromArgb(128, 0, 0, 255), bitmap.GetPixel(0, 1));
 			}
 
-			// ToBytes takes texture coordinates: R, G, B, A row by row.
-			Assert.Equal(new byte[] { 128, 128, 128, 255, 0, 0, 255, 128 }, source.ToBytes(new Rectangle(0, 1, 2, 1)));
+			// ToBytes takes region coordinates, as ToBitmap does: R, G, B, A row by row.
+			Assert.Equal(new byte[] { 0, 0, 255, 128, 0, 0, 0, 0 }, source.ToBytes(new Rectangle(0, 1, 2, 1)));
 		}
 
 		[Fact]

@@ -40,13 +40,7 @@ namespace Galsavel.Framework.Xna.Audio {
 		/// Calculates volume and 3d effect.
 		/// </summary>
 		public static void Update(TimeSpan totalGameTime) {
-			// The general manager 
-			if ( generalManager.Volume != SoundManager.MasterVolume ) {
-				// The general manager always follows the master volume.
-				generalManager.Volume = SoundManager.MasterVolume;
-			}
-
-			// Update all managers:
+			// Update all managers (each applies the master volume itself):
 			generalManager.Update(totalGameTime);
 			// The loop walks backwards so RemoveAt does not shift entries that have not yet been
 			// visited.

@@ -369,10 +369,10 @@ namespace Galsavel.Framework.Xna.Fonts
 			if (end >= text.Length - 1)
 				return text;
 
-			// Three characters are dropped to make room for "..."; if three or fewer fit, an empty
-			// string is returned.
-			if (end - 3 > 0)
-				return text.Substring(0, end - 3) + "...";
+			// end + 1 characters fit; three are dropped to make room for "...", and if three or
+			// fewer fit, an empty string is returned.
+			if (end - 2 > 0)
+				return text.Substring(0, end - 2) + "...";
 			return "";
 		}
 

@@ -27,21 +27,21 @@ namespace Galsavel.Framework.Xna.Particles {
 
 		public void Update(TimeSpan deltaTime) {
 			float seconds = (float)deltaTime.TotalSeconds;
-			for (int i = particles.Count - 1; i >= 0; i--) {
+			for ( int i = particles.Count - 1; i >= 0; i-- ) {
 				Particle p = particles[i];
-				if (!p.Dead) {
+				if ( !p.Dead ) {
 					p.Position = new Vector3D(p.Position.X + p.Velocity.X * seconds,
 						p.Position.Y + p.Velocity.Y * seconds, p.Position.Z + p.Velocity.Z * seconds);
 					UpdateParticle(p, deltaTime);
 				}
-				if (p.Dead)
+				if ( p.Dead )
 					particles.RemoveAt(i);
 			}
 
-			if (Done || EmitInterval <= TimeSpan.Zero)
+			if ( Done || EmitInterval <= TimeSpan.Zero )
 				return;
 			sinceEmit += deltaTime;
-			while (sinceEmit >= EmitInterval) {
+			while ( sinceEmit >= EmitInterval ) {
 				sinceEmit -= EmitInterval;
 				EmitParticle();
 			}
@@ -52,7 +52,7 @@ namespace Galsavel.Framework.Xna.Particles {
 		/// </summary>
 		protected virtual void UpdateParticle(Particle particle, TimeSpan elapsed) {
 			particle.Energy -= (float)elapsed.TotalSeconds;
-			if (particle.Energy <= 0f)
+			if ( particle.Energy <= 0f )
 				particle.Dead = true;
 		}
 
@@ -67,8 +67,8 @@ namespace Galsavel.Framework.Xna.Particles {
 		}
 
 		public void Sort2D(TransformDelegate transform, List<SortedParticle> list) {
-			foreach (Particle p in particles) {
-				if (!p.Dead)
+			foreach ( Particle p in particles ) {
+				if ( !p.Dead )
 					list.Add(new SortedParticle(this, p, transform(p.Position)));
 			}
 		}
@@ -84,8 +84,8 @@ namespace Galsavel.Framework.Xna.Particles {
 		}
 
 		public void Render2D(TransformDelegate transform, SpriteBatch batch) {
-			foreach (Particle p in particles) {
-				if (!p.Dead)
+			foreach ( Particle p in particles ) {
+				if ( !p.Dead )
 					RenderParticle2D(batch, p, transform(p.Position));
 			}
 		}

@@ -239,7 +239,7 @@ namespace Galsavel.Framework.Xna.Particles {
 			this.particles.AddLast(particle);
 
 			// Dead-mark 
-			while ( this.particles.First != null && this.particles.Count >= this.maxParticles ) {
+			while ( this.particles.First != null && this.particles.Count > this.maxParticles ) {
 				Particle oldest = this.particles.First.Value;
 				oldest.Dead = true;
 				this.particles.RemoveFirst();
@@ -266,7 +266,7 @@ namespace Galsavel.Framework.Xna.Particles {
 
 				// Lowering the maximum kills and drops the oldest particles at once, using the
 				// same trimming rule as emission.
-				while ( this.particles.First != null && this.particles.Count >= this.maxParticles ) {
+				while ( this.particles.First != null && this.particles.Count > this.maxParticles ) {
 					Particle oldest = this.particles.First.Value;
 					oldest.Dead = true;
 					this.particles.RemoveFirst();

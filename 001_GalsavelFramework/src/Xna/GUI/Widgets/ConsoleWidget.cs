@@ -64,8 +64,8 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
 
 		void HelpCommand(ConsoleCommand command, object[] args)
 		{
-			var totalLength = 0;
 			string line = "Available commands: ";
+			var totalLength = Font.CalcWidth(line, fontSize);
 			string cmdLine = line;
 
 			foreach (var cmd in commands.OrderBy(x => x.Command))

@@ -92,10 +92,10 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
 			rightButton.SetX(ClientWidth-rightButton.Width);
 			AddChild(rightButton);
 
-			// With an empty list the label shows default(T), and for a reference type that value
-			// is null.
+			// With an empty list the label shows default(T); for a reference type that value is
+			// null, which shows as empty text.
 			label=new Label((options.Count>0)?options[0].ToStringInvariant():
-				default(T).ToStringInvariant(), Font, FontSize,
+				Convert.ToString(default(T), System.Globalization.CultureInfo.InvariantCulture), Font, FontSize,
 				leftButton.Right, 0, ClientWidth-leftButton.Width-
 				rightButton.Width, ClientHeight, Padding.Zero,
 				false, false, false, false);

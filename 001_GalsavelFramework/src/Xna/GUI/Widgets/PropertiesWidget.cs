@@ -51,13 +51,13 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
             if (Children.Count > 1)
                 y = Children[Children.Count - 1].Bottom + (lineHeight / 2);
 
-            Children.Add(new Label(props.FullName, Font, fontSize, 0, y, true));
+            AddChild(new Label(props.FullName, Font, fontSize, 0, y, true));
 
             y = Children[Children.Count - 1].Bottom;
 
             foreach (KeyValuePair<string, string> kvp in props)
             {
-                Children.Add(new KeyValueWidget<string>(Font, kvp.Key, ClientWidth, kvp.Value, 0, y, new Padding(0), fontSize, HorizontalAlign.Left, false, true));
+                AddChild(new KeyValueWidget<string>(Font, kvp.Key, ClientWidth, kvp.Value, 0, y, new Padding(0), fontSize, HorizontalAlign.Left, false, true));
                 y = Children[Children.Count - 1].Bottom;
             }
 
