@@ -1,9 +1,5 @@
 // Stands in for XNA 4.0's Microsoft.Xna.Framework.Game: XNA's call order, with a WinForms window and a one-frame step (Tick).
 using System;
-using System.Collections.Generic;
-using System.Diagnostics;
-using System.Threading;
-using System.Windows.Forms;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -12,14 +8,11 @@ namespace Microsoft.Xna.Framework
     public class Game : IDisposable
     {
         private readonly GameServiceContainer services = new GameServiceContainer();
-        private readonly GameComponentCollection components = new GameComponentCollection();
-        private readonly List<IGameComponent> notYetInitialized = new List<IGameComponent>();
         private readonly WindowsGameWindow window;
         private ContentManager content;
         private TimeSpan targetElapsedTime = TimeSpan.FromTicks(166667);
         private TimeSpan totalGameTime;
         private bool started;
-        private bool initialized;
         private bool inFrame;
         private bool exitRequested;
         private bool exited;
@@ -29,15 +22,12 @@ namespace Microsoft.Xna.Framework
         {
             content = new ContentManager(services);
             IsFixedTimeStep = true;
-            components.Added = ComponentAdded;
 
             window = new WindowsGameWindow();
             window.Form.Activated += delegate { if (started) isActive = true; };
             window.Form.Deactivate += delegate { isActive = false; };
             window.Form.FormClosing += delegate { exitRequested = true; };
         }
-
-        public GameComponentCollection Components { get { return components; } }
 
         public ContentManager Content
         {
@@ -84,50 +74,6 @@ namespace Microsoft.Xna.Framework
         public bool IsActive { get { return isActive; } }
 
         /// <summary>
-        /// Shows the window and runs frames until Exit (or the window closes): Update and Draw
-        /// once every TargetElapsedTime (as fast as it can when IsFixedTimeStep is false).
-        /// </summary>
-        public void Run()
-        {
-            Start();
-            window.Form.Show();
-
-            var clock = Stopwatch.StartNew();
-            TimeSpan next = TimeSpan.Zero;
-            TimeSpan last = TimeSpan.Zero;
-
-            while (!exitRequested)
-            {
-                Application.DoEvents();
-                if (exitRequested)
-                    break;
-
-                TimeSpan now = clock.Elapsed;
-                if (IsFixedTimeStep)
-                {
-                    if (now < next)
-                    {
-                        Thread.Sleep(1);
-                        continue;
-                    }
-                    // Far behind (a breakpoint, a slow frame): the clock moves on rather than
-                    // running a burst of catch-up frames.
-                    next += targetElapsedTime;
-                    if (now - next > TimeSpan.FromTicks(targetElapsedTime.Ticks * 5))
-                        next = now;
-                    Frame(targetElapsedTime);
-                }
-                else
-                {
-                    Frame(now - last);
-                    last = now;
-                }
-            }
-
-            FinishExit();
-        }
-
-        /// <summary>
         /// Stand-in hook, named after the one-frame Game.Tick of later XNA-likes: the first call
         /// starts the game (creates the device, Initialize, which calls LoadContent), then each
         /// call runs one Update and one Draw with TotalGameTime advanced by TargetElapsedTime.
@@ -158,13 +104,6 @@ namespace Microsoft.Xna.Framework
 
         protected virtual void Initialize()
         {
-            initialized = true;
-            while (notYetInitialized.Count != 0)
-            {
-                notYetInitialized[0].Initialize();
-                notYetInitialized.RemoveAt(0);
-            }
-
             if (GraphicsDevice != null)
                 LoadContent();
         }
@@ -179,22 +118,10 @@ namespace Microsoft.Xna.Framework
 
         protected virtual void Update(GameTime gameTime)
         {
-            foreach (var component in new List<IGameComponent>(components))
-            {
-                var updateable = component as GameComponent;
-                if (updateable != null && updateable.Enabled)
-                    updateable.Update(gameTime);
-            }
         }
 
         protected virtual void Draw(GameTime gameTime)
         {
-            foreach (var component in new List<IGameComponent>(components))
-            {
-                var drawable = component as DrawableGameComponent;
-                if (drawable != null && drawable.Visible)
-                    drawable.Draw(gameTime);
-            }
         }
 
         protected virtual void OnExiting(object sender, EventArgs args)
@@ -243,7 +170,7 @@ namespace Microsoft.Xna.Framework
             try
             {
                 totalGameTime += elapsed;
-                var gameTime = new GameTime(totalGameTime, elapsed);
+                var gameTime = new GameTime { TotalGameTime = totalGameTime };
                 Update(gameTime);
 
                 var manager = (IGraphicsDeviceManager)services.GetService(typeof(IGraphicsDeviceManager));
@@ -267,14 +194,6 @@ namespace Microsoft.Xna.Framework
 
             OnExiting(this, EventArgs.Empty);
             window.Form.Hide();
-        }
-
-        private void ComponentAdded(IGameComponent component)
-        {
-            if (initialized)
-                component.Initialize();
-            else
-                notYetInitialized.Add(component);
         }
     }
 }

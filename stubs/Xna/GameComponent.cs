@@ -2,7 +2,7 @@
 
 namespace Microsoft.Xna.Framework
 {
-    public class GameComponent : IGameComponent
+    public class GameComponent
     {
         public GameComponent(Game game)
         {

@@ -94,10 +94,8 @@ namespace Microsoft.Xna.Framework
             var pp = new PresentationParameters();
             pp.BackBufferWidth = PreferredBackBufferWidth;
             pp.BackBufferHeight = PreferredBackBufferHeight;
-            pp.DepthStencilFormat = PreferredDepthStencilFormat;
             pp.IsFullScreen = IsFullScreen;
             pp.PresentationInterval = SynchronizeWithVerticalRetrace ? PresentInterval.One : PresentInterval.Immediate;
-            pp.DeviceWindowHandle = game.Window.Handle;
             return pp;
         }
 

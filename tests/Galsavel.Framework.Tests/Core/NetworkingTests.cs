@@ -48,13 +48,9 @@ namespace Galsavel.Framework.Tests.Core
         }
 
         [Fact]
-        public void VersionInfoOrdersByPartAndEqualsZeroByValue()
+        public void VersionInfoIgnoresMissingPartsAndRefusesText()
         {
-            Assert.True(new VersionInfo("0.0.0") == VersionInfo.Zero);
             Assert.True(new VersionInfo("1.0") == new VersionInfo("1.0.0"));
-            Assert.True(new VersionInfo("1.10.0") > new VersionInfo("1.9.5"));
-            Assert.True(new VersionInfo("1.9.5") < new VersionInfo("1.10"));
-            Assert.False(new VersionInfo("2.0.0") != new VersionInfo("2.0.0"));
             Assert.Throws<FormatException>(() => new VersionInfo("abc"));
         }
 

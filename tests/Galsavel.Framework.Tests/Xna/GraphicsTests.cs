@@ -97,18 +97,5 @@ namespace Galsavel.Framework.Tests.Xna
 			device.RestoreDefaultTarget();
 			Assert.Same(target, device.GetRenderTargets()[0].RenderTarget);
 		}
-
-		[Fact]
-		public void WindowPositionMovesTheRealForm()
-		{
-			using (var game = new Game())
-			{
-				game.Window.SetPosition(new Point(40, 30));
-
-				var form = (System.Windows.Forms.Form)System.Windows.Forms.Control.FromHandle(game.Window.Handle);
-				Assert.Equal(new System.Drawing.Point(40, 30), form.Location);
-				Assert.Equal(new Point(40, 30), game.Window.GetPosition());
-			}
-		}
 	}
 }

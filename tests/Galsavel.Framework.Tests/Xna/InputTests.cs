@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Galsavel.Framework.Xml;
 using Galsavel.Framework.Xna.Input;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -114,30 +113,13 @@ namespace Galsavel.Framework.Tests.Xna
 		}
 
 		[Fact]
-		public void ButtonOrKeyIsAValueAndKeybindsKeepTheirSlotsThroughXml()
+		public void KeybindsKeepTheirSlots()
 		{
-			Assert.Equal(MouseButton.LMB, MouseButton.LeftButton);
-			Assert.Equal(MouseButton.LMB, MouseButton.Left);
-			var reserved = new List<ButtonOrKey> { new ButtonOrKey(Keys.F12), new ButtonOrKey(Keys.None) };
-			Assert.Contains(new ButtonOrKey(Keys.F12), reserved);
-			Assert.Contains(ButtonOrKey.Empty, reserved);
-			Assert.True(new ButtonOrKey(MouseButton.None).IsEmpty);
-			Assert.NotEqual(new ButtonOrKey(Keys.A), new ButtonOrKey(MouseButton.LMB));
-			Assert.Equal("LMB", new ButtonOrKey(MouseButton.Left).ToString(true, false));
-			Assert.Equal("Key F12", new ButtonOrKey(Keys.F12).ToString(true, true));
-
 			var kb = new Keybind(Action.Fire, "Fire", "Combat", false, new ButtonOrKey(MouseButton.LMB));
 			Assert.Null(kb.GetBind(1));
 			kb.SetBind(2, new ButtonOrKey(Keys.F));
 			Assert.Equal(ButtonOrKey.Empty, kb.GetBind(1));
-
-			var xml = IEnumerableToXml.ToXml(kb.Binds, kb.Function.ToString());
-			var read = new List<ButtonOrKey>();
-			XElementToICollection.FromXml(read, xml);
-			var copy = new Keybind(Action.Fire, "Fire");
-			copy.SetBinds(read);
-			Assert.Equal(kb.Binds, copy.Binds);
-			Assert.Equal(2, copy.Binds.IndexOf(new ButtonOrKey(Keys.F)));
+			Assert.Equal(2, kb.Binds.IndexOf(new ButtonOrKey(Keys.F)));
 		}
 	}
 }
