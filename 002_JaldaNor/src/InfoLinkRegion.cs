@@ -24,8 +24,12 @@ namespace JaldaNor
         void InfoLinkRegion_OnClick(FormRegion region)
         {
             // Process.Start hands the address to the shell, so whatever program is registered for
-            // it opens it.
-            Process.Start(url);
+            // it opens it. Mono on Linux no longer hands an address to xdg-open that way, so there
+            // the address goes to xdg-open itself.
+            if (System.Environment.OSVersion.Platform == System.PlatformID.Unix)
+                Process.Start("xdg-open", url);
+            else
+                Process.Start(url);
         }
         
         public string Url

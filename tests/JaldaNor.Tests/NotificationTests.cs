@@ -131,7 +131,9 @@ namespace JaldaNor.Tests
 
             Click(n.Form, Centre(info));
 
-            Assert.True(WaitFor(() => File.Exists(Path.Combine(Dir, "wiki-opened"))));
+            string opened = Path.Combine(Dir, "wiki-opened");
+            Assert.True(WaitFor(() => File.Exists(opened) && File.ReadAllText(opened) != ""));
+            Assert.Equal("https://wiki.guildwars2.com/wiki/Alpha\n", File.ReadAllText(opened));
             n.Form.Close();
         }
     }

@@ -19,7 +19,6 @@ namespace JaldaNor.Tests
     public class ProgramFolder : IDisposable
     {
         public static readonly string Dir = Path.Combine(Path.GetTempPath(), "jaldanor-tests-" + Guid.NewGuid().ToString("N"));
-        public const string Wiki = "open-wiki.sh";
 
         public ProgramFolder()
         {
@@ -31,11 +30,12 @@ namespace JaldaNor.Tests
                 using (var bmp = new Bitmap(name.StartsWith("background") ? 300 : 16, name.StartsWith("background") ? 80 : 16))
                     bmp.Save(Path.Combine(Dir, "art", name + ".png"), System.Drawing.Imaging.ImageFormat.Png);
 
-            // The wiki address is a script that records that it was opened.
-            File.WriteAllText(Path.Combine(Dir, Wiki), "#!/bin/sh\ntouch \"$(dirname \"$0\")/wiki-opened\"\n");
-            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(Dir, Wiki)).WaitForExit();
+            // An xdg-open first on PATH records the address it is asked to open.
+            File.WriteAllText(Path.Combine(Dir, "xdg-open"), "#!/bin/sh\necho \"$1\" > \"$(dirname \"$0\")/wiki-opened\"\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(Dir, "xdg-open")).WaitForExit();
+            Environment.SetEnvironmentVariable("PATH", Dir + ":" + Environment.GetEnvironmentVariable("PATH"));
 
-            var data = new[] { "Alpha", "Beta", "Gamma" }.ToDictionary(n => n, n => new { icon = "boss.png", zone = "Zone " + n, location = "Spot", wiki = Path.Combine(Dir, Wiki), waypoint = 252 });
+            var data = new[] { "Alpha", "Beta", "Gamma" }.ToDictionary(n => n, n => new { icon = "boss.png", zone = "Zone " + n, location = "Spot", wiki = "https://wiki.guildwars2.com/wiki/" + n, waypoint = 252 });
             File.WriteAllText(Path.Combine(Dir, "bossdata.json"), JsonConvert.SerializeObject(data));
             File.WriteAllText(Path.Combine(Dir, "names.json"), "{ \"19721\": \"Glob of Ectoplasm\", \"19684\": \"Mithril Ingot\", \"19700\": \"Mithril Ore\" }");
 
