@@ -38,10 +38,12 @@ namespace JaldaNor
 
         public void SaveInputValues()
         {
-            // Text that isn't a whole number makes Convert.ToInt32 throw here, and an empty box
-            // does the same.
-            Engine.Options.BossPreTime = TimeSpan.FromMinutes(Convert.ToInt32(ComboBossPreTime.Text));
-            Engine.Options.BossPostTime = TimeSpan.FromMinutes(Convert.ToInt32(ComboBossExpireTime.Text));
+            // An empty box, or text that isn't a whole number, keeps the option's value.
+            int minutes;
+            if (int.TryParse(ComboBossPreTime.Text, out minutes))
+                Engine.Options.BossPreTime = TimeSpan.FromMinutes(minutes);
+            if (int.TryParse(ComboBossExpireTime.Text, out minutes))
+                Engine.Options.BossPostTime = TimeSpan.FromMinutes(minutes);
         }
 
         public void ReloadValues()

@@ -68,6 +68,19 @@ namespace JaldaNor.Tests
             Assert.Equal(TimeSpan.FromMinutes(25), saved.BossPreTime);
             Assert.Equal(TrayActions.ShowClosed, saved.TrayAction);
             Assert.False(saved.ToolTipsEnabled);
+
+            // An emptied box keeps its value when the window is hidden, and nothing throws (which
+            // would end the program).
+            Exception thrown = null;
+            System.Threading.ThreadExceptionEventHandler caught = (s, e) => thrown = e.Exception;
+            Application.ThreadException += caught;
+            menu.Show();
+            pre.Text = "";
+            menu.Visible = false;
+            Application.DoEvents();
+            Application.ThreadException -= caught;
+            Assert.Null(thrown);
+            Assert.Equal(TimeSpan.FromMinutes(25), Engine.Options.BossPreTime);
             menu.Dispose();
         }
 
