@@ -53,6 +53,9 @@ namespace JaldaNor
 		public SysTrayApp()
 		{
 			InitializeComponent();
+			// Set before the window exists: Mono raises Load while it still makes the window, and
+			// OnLoad's ShowInTaskbar change then makes a second one that stays on screen.
+			this.ShowInTaskbar = false;
 			this.notifications = new List<Notification>();
 
 			this.trayMenu = new ContextMenu();
