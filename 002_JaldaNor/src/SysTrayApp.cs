@@ -254,7 +254,8 @@ namespace JaldaNor
 				return;
 
 			Engine.Screen = Screen.FromControl(this);
-			// Hiding here in OnLoad keeps the host form from ever appearing on screen.
+			// Hiding here in OnLoad is meant to keep the host form from ever appearing on screen;
+			// Mono shows it after Load, so OnShown hides it again.
 			this.Visible = false; // Hide form, this program consists of tray menu and boss chest message boxes.
 			this.ShowInTaskbar = false;
 			this.FormBorderStyle = FormBorderStyle.None;
