@@ -249,10 +249,6 @@ namespace JaldaNor
 
 		protected override void OnLoad(EventArgs e)
 		{
-			// Mono raises Load a second time while the form is first shown; the setup runs once.
-			if (this.timer != null)
-				return;
-
 			Engine.Screen = Screen.FromControl(this);
 			// Hiding here in OnLoad is meant to keep the host form from ever appearing on screen;
 			// Mono shows it after Load, so OnShown hides it again.
