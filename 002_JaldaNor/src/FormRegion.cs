@@ -99,10 +99,5 @@ namespace JaldaNor
                     shownToolTip.Show(toolTipText, parent, area.Left, area.Bottom);
             }
         }
-
-        public string ToolTipTitle
-        {
-            get { return toolTipTitle; }
-        }
     }
 }
