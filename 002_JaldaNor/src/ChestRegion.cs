@@ -16,7 +16,6 @@ namespace JaldaNor
             : base(parent, area, toolTip, "Claim bonus chest", null, Resources.Images["icon_chest"])
         {
             this.boss = boss;
-            Claimed = Bosses.IsClaimed(boss);
             OnClick += ChestRegion_OnClick;
         }
 
