@@ -115,24 +115,12 @@ namespace JaldaNor
         /// </summary>
         public DateTime Shown { get; private set; }
 
-        public virtual Image Icon
-        {
-            get { return null; }
-        }
+        public abstract Image Icon { get; }
 
-        public virtual string Title
-        {
-            get { return ""; }
-        }
+        public abstract string Title { get; }
 
-        public virtual string Description
-        {
-            get { return ""; }
-        }
+        public abstract string Description { get; }
 
-        public virtual string Subscript
-        {
-            get { return ""; }
-        }
+        public abstract string Subscript { get; }
     }
 }
