@@ -77,7 +77,7 @@ namespace JaldaNor
         }
 
         /// <summary>
-        /// Layout: header, quantity, 4-byte item id, a flags byte, then 4 bytes for each extra that
+        /// Layout: header, quantity, 3-byte item id, a flags byte, then 4 bytes for each extra that
         /// isn't zero, in the order skin, first upgrade, second upgrade.
         /// </summary>
         private byte[] FormatItem()
