@@ -53,6 +53,9 @@ namespace JaldaNor
 		public SysTrayApp()
 		{
 			InitializeComponent();
+			// Set before the window exists: Mono raises Load while it still makes the window, and
+			// OnLoad's ShowInTaskbar change then makes a second one that stays on screen.
+			this.ShowInTaskbar = false;
 			this.notifications = new List<Notification>();
 
 			this.trayMenu = new ContextMenu();
@@ -246,12 +249,9 @@ namespace JaldaNor
 
 		protected override void OnLoad(EventArgs e)
 		{
-			// Mono raises Load a second time while the form is first shown; the setup runs once.
-			if (this.timer != null)
-				return;
-
 			Engine.Screen = Screen.FromControl(this);
-			// Hiding here in OnLoad keeps the host form from ever appearing on screen.
+			// Hiding here in OnLoad is meant to keep the host form from ever appearing on screen;
+			// Mono shows it after Load, so OnShown hides it again.
 			this.Visible = false; // Hide form, this program consists of tray menu and boss chest message boxes.
 			this.ShowInTaskbar = false;
 			this.FormBorderStyle = FormBorderStyle.None;
