@@ -94,10 +94,11 @@ namespace JaldaNor
 
 			if (!show)
 			{
-				// Retry against tomorrow's occurrence so an event just after midnight is caught
-				// late the previous evening; e.g. time 00:05 at 23:58 gives -23:53 first, then
-				// 0:07.
-				diff = time + TimeSpan.FromDays(1) - timeOfDay;
+				// Retry against the occurrence a day later when this one has passed, so an event
+				// just after midnight is caught late the previous evening (time 00:05 at 23:58 gives
+				// -23:53 first, then 0:07), else a day earlier, so an event just before midnight
+				// still runs just after it (time 23:58 at 00:03 gives 23:55, then -0:05).
+				diff = time + TimeSpan.FromDays(diff < TimeSpan.Zero ? 1 : -1) - timeOfDay;
 				
 				if (diff >= post && diff <= pre)
 				{

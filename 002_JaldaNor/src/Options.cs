@@ -26,9 +26,8 @@ namespace JaldaNor
 			//Load options from JSON.
 			try
 			{
-				// A file holding "null" deserializes to null, leaving json null so every property
-				// access throws.
-				json = JsonConvert.DeserializeObject<OptionsJson>(File.ReadAllText("options.json"));
+				// A file holding "null", or empty, deserializes to null and keeps the current values.
+				json = JsonConvert.DeserializeObject<OptionsJson>(File.ReadAllText("options.json")) ?? json;
 			}
 			catch { }
 

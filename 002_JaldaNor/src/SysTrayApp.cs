@@ -352,8 +352,8 @@ namespace JaldaNor
                     }
                 }
 
-                // The m:ss format leaves hours out, so a gap of 1:05:00 shows as "5:00".
-                text = text + " (" + diff.ToString(@"m\:ss") + ")";
+                // Hours show only for a gap of an hour or more, so 1:05:00 isn't cut to "5:00".
+                text = text + " (" + diff.ToString(diff.Hours > 0 ? @"h\:mm\:ss" : @"m\:ss") + ")";
                 
                 // Stops at the first line that would bring the text to 64 characters, which keeps
                 // it within the 63-character tray tooltip limit used below.
@@ -372,14 +372,14 @@ namespace JaldaNor
 
 		private void ReorderNotifications()
 		{
-			var topOffset = Engine.Screen.WorkingArea.Height;
+			var topOffset = Engine.Screen.WorkingArea.Bottom;
 			// Stacks visible notifications upward from the bottom-right of the working area,
 			// ordered by descending Shown value.
 			foreach (var n in this.notifications.Where(n => n.Visible).OrderByDescending(n => n.Shown))
 			{
 				topOffset = topOffset - n.Form.Height;
 				n.Form.Top = topOffset;
-				n.Form.Left = Engine.Screen.WorkingArea.Width - n.Form.Width;
+				n.Form.Left = Engine.Screen.WorkingArea.Right - n.Form.Width;
 			}
 		}
 

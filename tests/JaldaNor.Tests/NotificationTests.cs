@@ -60,6 +60,12 @@ namespace JaldaNor.Tests
             n.Update(TimeSpan.Zero, new TimeSpan(0, 6, 0));
             Assert.Equal(0.75, n.Form.Opacity, 2);
             n.Form.Close();
+
+            // A boss that started just before midnight still runs just after it.
+            var late = new BossNotification(new TimeSpan(23, 58, 0), Boss("Beta"));
+            late.Update(TimeSpan.Zero, new TimeSpan(0, 3, 0));
+            Assert.Equal("Running for 5:00", late.Description);
+            late.Form.Close();
         }
 
         [Fact]

@@ -97,6 +97,9 @@ namespace JaldaNor.Tests
             File.WriteAllText("options.json", "not json");
             options.Load();
             Assert.Equal(TimeSpan.FromMinutes(3), options.BossPreTime);
+            File.WriteAllText("options.json", "null");
+            options.Load();
+            Assert.Equal(TimeSpan.FromMinutes(3), options.BossPreTime);
             File.Delete("options.json");
         }
     }

@@ -49,7 +49,7 @@ namespace JaldaNor.Tests
             Call(app, "UpdateTooltip", new TimeSpan(23, 58, 0));
 
             string nl = Environment.NewLine;
-            Assert.Equal("Alpha (5:00)" + nl + "Beta (6:00)" + nl + "Gamma (0:00)" + nl, Field<NotifyIcon>(app, "tray").Text);
+            Assert.Equal("Alpha (5:00)" + nl + "Beta (6:00)" + nl + "Gamma (3:00:00)" + nl, Field<NotifyIcon>(app, "tray").Text);
             Close(app);
         }
 
