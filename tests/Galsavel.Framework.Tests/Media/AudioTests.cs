@@ -140,6 +140,29 @@ namespace Galsavel.Framework.Tests.Media
             Assert.InRange(watch.Elapsed.TotalSeconds, 0.45, 5);
         }
 
+        [Fact]
+        public void ExitRightAfterTheBufferThreadStartsEndsIt()
+        {
+            // A fresh domain, so Music's static constructor starts the thread just before Exit.
+            AppDomain domain = AppDomain.CreateDomain("music", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(ExitAtStart);
+                Assert.True((bool)domain.GetData("ended"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        static void ExitAtStart()
+        {
+            typeof(Music).GetMethod("Exit", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            var thread = (Thread)typeof(Music).GetField("thread", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            AppDomain.CurrentDomain.SetData("ended", thread.Join(1000));
+        }
+
         class SeekingMusic : Music
         {
             public TimeSpan From;

@@ -150,7 +150,7 @@ namespace Galsavel.Framework.Xna.Audio {
 		/// called.
 		/// </summary>
 		static Thread thread = new Thread(ReadBuffers);
-		static volatile bool running = false;
+		static volatile bool running = true;
 
 		static Music() {
 			thread.Priority = ThreadPriority.BelowNormal;
@@ -161,7 +161,6 @@ namespace Galsavel.Framework.Xna.Audio {
 		/// playLock is held for a whole pass, so adding or updating music waits for it.
 		/// </summary>
 		static void ReadBuffers() {
-			running = true;
 			while (running) {
 				using (playLock.Enter()) {
 					foreach (var music in playingMusic) {
