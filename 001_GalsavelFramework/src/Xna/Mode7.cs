@@ -184,13 +184,18 @@ namespace Galsavel.Framework.Xna
 			
 			if (entities.Count > 0)
 			{
+				// Sprites draw over the whole render viewport, so the ground area starts skyPart
+				// rows into it rather than at its absolute position.
+				mode.GraphicsDevice.SetViewport(renderViewport);
+				Viewport entityArea = renderArea;
+				entityArea.Y = skyPart;
 				spriteBatch.Begin(SpriteSortMode.BackToFront, null, SamplerState.PointClamp, DepthStencilState.Default, null);
 				foreach (var ent in entities)
 				{
 					//realpos, zorder, scale
-					var screenPos = TransformPosition(ent.Position * terrainScale, renderArea);
-					// Entities at or behind the near plane get no sprite.
-					if (screenPos.Z <= zNear) continue;
+					var screenPos = TransformPosition(ent.Position * terrainScale, entityArea);
+					// Entities at or behind the near plane get no sprite; Z is the distance over zFar.
+					if (screenPos.Z <= zNear / zFar) continue;
 
 					// W is the zoom factor from TransformPosition. The sprite is anchored at its
 					// bottom centre on the projected point.
@@ -220,7 +225,7 @@ namespace Galsavel.Framework.Xna
 			double rz = -rx * System.Math.Sin(angle) + ry * System.Math.Cos(angle);
 			double ax = -rx * System.Math.Cos(angle) - ry * System.Math.Sin(angle);
 
-			if (rz <= zNear) return new Vector4(0, 0, zNear, 0);
+			if (rz <= zNear) return new Vector4(0, 0, zNear / zFar, 0);
 
 			double sx = 1 / rz * ax;
 			double sy = ((cameraPosition.Y * 1) - position.Y) / rz;

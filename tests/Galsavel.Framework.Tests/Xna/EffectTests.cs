@@ -12,9 +12,19 @@ namespace Galsavel.Framework.Tests.Xna
 	{
 		private class Entity : IMode7Entity
 		{
+			private SourceTexture texture;
+			public GraphicsDevice Device;
+			public Rectangle DrawnIn;
+
 			public Vector3D Position { get; set; }
-			public SourceTexture Texture { get; set; }
 			public Color Color { get; set; }
+
+			// Notes the viewport the billboard is placed in.
+			public SourceTexture Texture
+			{
+				get { DrawnIn = Device.Viewport.Bounds; return texture; }
+				set { texture = value; }
+			}
 		}
 
 		/// <summary>
@@ -39,8 +49,11 @@ namespace Galsavel.Framework.Tests.Xna
 				game.Mode.Content = Content(game, "Mode7");
 				var mode7 = new Mode7(game.Mode, new SourceTexture(new Texture2D(device, 8, 8)), null, null);
 				var color = new Color(10, 20, 30);
-				mode7.AddEntity(new Entity { Position = new Vector3D(0, 0, 100), Texture = new SourceTexture(new Texture2D(device, 10, 20)), Color = color });
+				var entity = new Entity { Device = device, Position = new Vector3D(0, 0, 100), Texture = new SourceTexture(new Texture2D(device, 10, 20)), Color = color };
+				mode7.AddEntity(entity);
 				mode7.SetCamera(new Vector3D(0, 50, 0), 0);
+				// 25 units ahead is well past a near plane 1 unit away.
+				mode7.ZNear = 1;
 
 				device.SpriteBatches.Clear();
 				mode7.Draw();
@@ -56,7 +69,9 @@ namespace Galsavel.Framework.Tests.Xna
 				var point = mode7.TransformPosition(new Vector3D(0, 0, 50), new Viewport(0, 54, 640, 306));
 				Assert.Equal(new Vector4(320, 360, 0.025f, 3.2f), point);
 				var billboard = device.SpriteBatches.Last().Draws.Single();
+				// Placed in the whole viewport, the sky band included, as the foot's y counts it.
 				Assert.Equal(new Rectangle(304, 296, 32, 64), billboard.DestinationRectangle);
+				Assert.Equal(game.Viewport.Bounds, entity.DrawnIn);
 				Assert.Equal(color, billboard.Color);
 				Assert.Equal(game.Viewport.Bounds, device.Viewport.Bounds);
 			}
