@@ -145,6 +145,7 @@ namespace Galsavel.Framework.Xna
 				spriteBatch.Draw(texture, new Rectangle(0, 0, renderArea.Width, renderArea.Height), Color.White);
 				spriteBatch.End();
 			}
+			sampler.Dispose();
 
 			if ((fogEnabled && fogTexture != null) || (skyEnabled && skyTexture != null))
 			{
@@ -276,6 +277,7 @@ namespace Galsavel.Framework.Xna
 			{
 				if (clearTex != null && !clearTex.IsDisposed)
 					clearTex.Dispose();
+				spriteBatch.Dispose();
 			}
 			catch { }
 		}
