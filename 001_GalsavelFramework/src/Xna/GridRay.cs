@@ -90,6 +90,9 @@ namespace Galsavel.Framework.Xna
             if (!done)
             {
                 points.Clear();
+                x = from.X;
+                y = from.Y;
+                error = 0;
 
                 while (!done)
                 {
