@@ -206,11 +206,13 @@ namespace Galsavel.Framework.Xna
 			// Create the directory we're going to save to
 			Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + Path.GetDirectoryName(file));
 
-			System.Drawing.Bitmap texture = (System.Drawing.Bitmap)dataArray[0];
-			if (png)
-				texture.SaveAsPng(AppDomain.CurrentDomain.BaseDirectory + file);
-			else
-				texture.SaveAsJpeg(AppDomain.CurrentDomain.BaseDirectory + file, 100);
+			using (System.Drawing.Bitmap texture = (System.Drawing.Bitmap)dataArray[0])
+			{
+				if (png)
+					texture.SaveAsPng(AppDomain.CurrentDomain.BaseDirectory + file);
+				else
+					texture.SaveAsJpeg(AppDomain.CurrentDomain.BaseDirectory + file, 100);
+			}
 		}
 
 
