@@ -519,6 +519,7 @@ namespace Galsavel.Framework.Xna
                 firstRun = false;
                 return;
             }
+            firstRun = false;
 
             // base.Update runs exactly once per frame: either before the mode when the window was
             // active last frame, or after it otherwise. wasActive tracks the previous frame.
@@ -590,11 +591,13 @@ namespace Galsavel.Framework.Xna
         }
         public void SetHardwareCursor(SourceTexture texture, Point? hotSpot = null)
         {
-            SetHardwareCursor(texture.ToBitmap(), hotSpot);
+            using (var bitmap = texture.ToBitmap())
+                SetHardwareCursor(bitmap, hotSpot);
         }
         public void SetHardwareCursor(Texture2D texture, Point? hotSpot = null)
         {
-            SetHardwareCursor(texture.ToBitmap(), hotSpot);
+            using (var bitmap = texture.ToBitmap())
+                SetHardwareCursor(bitmap, hotSpot);
         }
         public void SetHardwareCursor(System.Windows.Forms.Cursor cursor, bool disposeCurrent = true)
         {
