@@ -95,7 +95,15 @@ namespace Galsavel.Framework.IO {
 							}
 						}
 
-						File.Move(safe, file);
+						try {
+							File.Move(safe, file);
+						} catch {
+							// The original goes back to its name, else the next save deletes it as
+							// the "_tmp" copy.
+							if ( File.Exists(temp) )
+								File.Move(temp, file);
+							throw;
+						}
 
 						// All done:
 						try {
