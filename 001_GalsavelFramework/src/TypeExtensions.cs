@@ -13,9 +13,8 @@ namespace Galsavel.Framework
 
             foreach (Attribute member in members)
             {
-                // The check runs from the found attribute toward the requested type, so a match
-                // means attributeType is the attribute's own type or a subclass of it.
-                if (member.GetType().IsAssignableFrom(attributeType))
+                // A match means the attribute is of attributeType or a subclass of it.
+                if (attributeType.IsAssignableFrom(member.GetType()))
                     return member;
             }
 

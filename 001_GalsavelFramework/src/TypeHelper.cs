@@ -22,10 +22,9 @@ namespace Galsavel.Framework {
 				var spl = assemblyQualifiedName.Split(':');
 				var assembly = spl[0];
 				var name = spl[1];
-				// Finding the type this way builds one throwaway instance with the type's
-				// parameterless constructor; the type is then cached so later calls skip that
-				// step.
-				t = Activator.CreateInstance(assembly, name).Unwrap().GetType();
+				// The type is looked up without building an instance, so it needs no
+				// parameterless constructor; it is then cached so later calls skip that step.
+				t = System.Reflection.Assembly.Load(assembly).GetType(name, true);
 				cachedTypes[assemblyQualifiedName] = t;
 			}
 			

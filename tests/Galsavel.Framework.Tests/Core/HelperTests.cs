@@ -31,6 +31,18 @@ namespace Galsavel.Framework.Tests.Core
             var props = new PropertyValues(new Version(1, 2));
             Assert.Equal("System.Version", props.FullName);
             Assert.Contains(new KeyValuePair<string, string>("Minor", "2"), props);
+
+            Assert.IsType<System.ComponentModel.DescriptionAttribute>(typeof(Described).GetCustomAttribute(typeof(Attribute)));
+            Assert.IsType<System.ComponentModel.DescriptionAttribute>(typeof(Described).GetField("Field").GetCustomAttribute(typeof(Attribute)));
+            var version = typeof(Galsavel.Framework.Networking.VersionInfo).GetAssemblyQualifiedName();
+            Assert.Equal(new Galsavel.Framework.Networking.VersionInfo("1.2"), TypeHelper.CreateInstance(version, "1.2"));
+        }
+
+        [System.ComponentModel.Description("type")]
+        class Described
+        {
+            [System.ComponentModel.Description("field")]
+            public int Field;
         }
     }
 }
