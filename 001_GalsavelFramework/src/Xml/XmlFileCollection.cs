@@ -102,6 +102,9 @@ namespace Galsavel.Framework.Xml
             XElement xValue = new XElement(key);
             xValue.Add(value);
             this.root.Add(xValue);
+            // An element that already has a parent (one just loaded) is added as a copy; the
+            // dictionary keeps that copy, so edits to the entry are saved.
+            this.dict[key] = xValue.Elements().FirstOrDefault();
         }
 
         /// <summary>

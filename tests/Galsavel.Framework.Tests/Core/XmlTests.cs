@@ -42,6 +42,13 @@ namespace Galsavel.Framework.Tests.Core
             XElementToICollection.FromXml(colours, loaded["colours"]);
             Assert.Equal(new[] { new Microsoft.Xna.Framework.Color(255, 0, 0) }, colours);
             Assert.Equal(new System.Drawing.Rectangle(1, 2, 3, 4), ((System.Drawing.Rectangle?)null).FromXml(loaded["area"]));
+            Assert.Equal(System.DayOfWeek.Friday, ((System.DayOfWeek?)null).FromXml(((System.DayOfWeek?)System.DayOfWeek.Friday).ToXml()));
+
+            // An entry edited after loading is saved.
+            loaded["count"].Value = "43";
+            loaded.Save(file);
+            files.Load(file);
+            Assert.Equal(43, files["count"].Parse(null).Value);
             Directory.Delete(dir, true);
         }
 
