@@ -56,8 +56,8 @@ namespace Galsavel.Framework.Networking
             if (webClient != null)
                 throw new InvalidOperationException("Cannot compare versions, already comparing.");
 
-            // Exceptions while starting the request are swallowed, and no OnCompare is raised in
-            // that case.
+            // Exceptions while starting the request go to Error, and no OnCompare is raised in
+            // that case; webClient is cleared so a later call can compare again.
             try
             {
                 webClient = new WebClient();
@@ -66,8 +66,12 @@ namespace Galsavel.Framework.Networking
 
                 webClient.DownloadStringAsync(new Uri(versionUri));
             }
-            catch
+            catch (Exception e)
             {
+                error = e;
+                if (webClient != null)
+                    webClient.Dispose();
+                webClient = null;
             }
         }
 

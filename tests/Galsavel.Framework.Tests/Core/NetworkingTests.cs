@@ -45,6 +45,12 @@ namespace Galsavel.Framework.Tests.Core
             Assert.Equal("1.2.10", retrieved.ToString());
             Assert.True(retrieved > current);
             Assert.False(retrieved == VersionInfo.Zero);
+
+            // An address that can't be requested leaves the checker free to compare again.
+            var bad = new VersionChecker(new VersionInfo("1.0"), "not an address");
+            bad.CompareVersions();
+            Assert.IsType<UriFormatException>(bad.Error);
+            bad.CompareVersions();
         }
 
         [Fact]
