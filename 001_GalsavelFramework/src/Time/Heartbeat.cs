@@ -35,7 +35,8 @@ namespace Galsavel.Framework.Time {
 			if (time == null)
 				time = new Stopwatch();
 
-			time.Start();
+			// Restarted from zero, as lastTime is; else a second Start fires the time already run.
+			time.Restart();
 			stopped = false;
 			while (!stopped) {
 				TimeSpan current = time.Elapsed;

@@ -40,6 +40,21 @@ namespace Galsavel.Framework.Tests.Core
             Assert.True(thread.Join(5000));
             Assert.True(beats >= 3);
             Assert.Equal(TimeSpan.FromMilliseconds(5 * beats), heartbeat.CurrentTime);
+
+            // Started again after Stop, it counts from the new start: the time it ran before fires
+            // no burst of beats.
+            var again = new Heartbeat(20) { VariableTimestep = false };
+            int runBeats = 0;
+            again.OnBeat += (e, c) => { if (++runBeats == 5) again.Stop(); };
+            thread = new Thread(again.Start);
+            thread.Start();
+            Assert.True(thread.Join(5000));
+            runBeats = 0;
+            again.OnBeat += (e, c) => again.Stop();
+            thread = new Thread(again.Start);
+            thread.Start();
+            Assert.True(thread.Join(5000));
+            Assert.True(runBeats < 5, runBeats + " beats");
         }
     }
 }
