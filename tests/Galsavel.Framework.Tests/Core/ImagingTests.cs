@@ -36,6 +36,10 @@ namespace Galsavel.Framework.Tests.Core
             var bounds = ImageHelper.GetImageBounds(bitmap, () => idles++);
             Assert.Equal(new Rectangle(2, 3, 8, 3), bounds);
             Assert.Equal(Rectangle.Empty, ImageHelper.GetImageBounds(new Bitmap(3, 3)));
+            var opaque = new Bitmap(4, 3);
+            using (var gr = Graphics.FromImage(opaque))
+                gr.Clear(Color.Red);
+            Assert.Equal(new Rectangle(0, 0, 4, 3), ImageHelper.GetImageBounds(opaque));
             Assert.True(idles > 0);
 
             ImageHelper.Crop(ref bitmap, bounds);
