@@ -7,15 +7,16 @@ namespace Galsavel.Framework.Imaging {
 		/// Blocks until the window is closed; the client area matches the bitmap size.
 		/// </summary>
 		public static void Show(Bitmap bmp, string title = "") {
-			Form f = new Form {
+			using (Form f = new Form {
 				ClientSize = bmp.Size,
 				BackgroundImage = bmp,
 				FormBorderStyle = FormBorderStyle.FixedDialog,
 				MinimizeBox = false,
 				MaximizeBox = false,
 				Text = title
-			};
-			f.ShowDialog();
+			}) {
+				f.ShowDialog();
+			}
 		}
 	}
 }
