@@ -86,7 +86,9 @@ namespace Galsavel.Framework.Imaging
 
                 last = current;
             }
-            
+
+            p.Dispose();
+            g.Dispose();
             return b;
         }
 
