@@ -84,10 +84,13 @@ namespace Galsavel.Framework.Imaging
                 // No idea what this is, skip it...
                 return;
             }
-            // Only the identifier is read here; the repeat-count sub-block is left in the stream
-            // for the caller's scanning loop.
+            // A NETSCAPE identifier is followed by the repeat-count sub-block, read here; its
+            // terminator and any other application's sub-blocks are left for the caller's
+            // scanning loop.
             this.introducer = reader.ReadBytes(this.introducer.Length);
             this.authentication = reader.ReadBytes(this.authentication.Length);
+            if (this.introducer.ToText() == "NETSCAPE")
+                this.appBlock = new GifApplicationBlock(reader);
         }
 
         public override void Write(BinaryWriter writer)
