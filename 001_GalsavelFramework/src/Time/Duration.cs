@@ -111,9 +111,9 @@ namespace Galsavel.Framework.Time
 
 		private void RefreshValues()
 		{
-			// Progress is clamped to 0..1; e.g. 3 s of 2 s gives 1. A zero length divides by zero
-			// ticks.
-			cachedProgress=Calc.Clamp((float)
+			// Progress is clamped to 0..1; e.g. 3 s of 2 s gives 1. A zero length with nothing
+			// elapsed has ended, so it gives 1 rather than zero divided by zero.
+			cachedProgress=len.Ticks==0 && elapsed.Ticks==0 ? 1f : Calc.Clamp((float)
 				elapsed.Ticks/(float)len.Ticks, 0f, 1f);
 
 			if (ease!=null)
