@@ -227,6 +227,15 @@ namespace Galsavel.Framework.Xna.GUI
 				if (!String.IsNullOrEmpty(widget.Name))
 					namedChildren.Remove(widget.Name);
 
+				// A removed widget no longer holds the focus, so no later input or focus change
+				// reaches it. LostFocus is not called: a menu hides itself in it, and its Hidden
+				// is what removes it here.
+				if (widget == focus)
+				{
+					widget.HasFocus = false;
+					focus = null;
+				}
+
 				if (dispose)
 					TryDispose(widget);
 
