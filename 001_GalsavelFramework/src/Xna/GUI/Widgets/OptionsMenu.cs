@@ -162,8 +162,8 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
             foreach(KeyValuePair<string, object> kvp in this.revertOptions)
             {
                 this.SetOption(kvp.Key, kvp.Value);
-                // Indexes gameOptions directly; an option removed by RemoveOption while still in
-                // revertOptions throws KeyNotFoundException here.
+                // Indexes gameOptions directly; RemoveOption drops an option from revertOptions
+                // too, so every key here is still an option.
                 this.gameOptions[kvp.Key].Apply();
                 this.gameOptions[kvp.Key].Changed = false;
             }
@@ -692,9 +692,10 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
 
         public void RemoveOption(string key)
         {
-            // Only removes the option from the dictionary; its row widget stays in the container
+            // Only removes the option from the dictionaries; its row widget stays in the container
             // and in widgets.
             this.gameOptions.Remove(key);
+            this.revertOptions.Remove(key);
         }
 
         public void Reorder()
