@@ -588,7 +588,7 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
                 // CreateListWidget is generic, so it is found by reflection once, cached, and
                 // closed over the option's type per call.
                 if(this.listWidgetMethod == null)
-                    this.listWidgetMethod = this.GetType().GetMethod("CreateListWidget", BindingFlags.NonPublic | BindingFlags.Instance);
+                    this.listWidgetMethod = typeof(OptionsMenu).GetMethod("CreateListWidget", BindingFlags.NonPublic | BindingFlags.Instance);
 
                 MethodInfo concreteListWidgetMethod = listWidgetMethod.MakeGenericMethod(option.Type);
 
