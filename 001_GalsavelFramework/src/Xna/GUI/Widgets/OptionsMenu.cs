@@ -505,6 +505,10 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
         public void AddOption(GameOption option)
         {
             this.gameOptions.Add(option.Key, option);
+            // Until a load or confirm, a confirm-timer option reverts to the value it is added
+            // with.
+            if(option.ApplyOnly && option.ConfirmTimer)
+                this.revertOptions[option.Key] = option.Value;
 
             Widget temp = this.optionsContainer;
             if(!string.IsNullOrEmpty(option.Category))
