@@ -322,10 +322,10 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
 				}
 				else
 					nev = val;
-				// Assigned before options is swapped, so the string check runs against the
-				// previous list.
-				Value = nev;
+				// Assigned after options is swapped, so the string check runs against the
+				// fullscreen list that nev comes from.
 				options = fullscreenDisplayModes.OrderBy(m => ParseMode(m).X).ThenBy(m => ParseMode(m).Y).ToList();
+				Value = nev;
 			}
 			else
 				options = windowedDisplayModes.OrderBy(m => ParseMode(m).X).ThenBy(m => ParseMode(m).Y).ToList();
