@@ -1062,8 +1062,7 @@ namespace Galsavel.Framework.Xna.GUI
             if (this.distanceToTarget < 0.01)
             { //Close enough
                 this.moving = false;
-                this.windowArea.X = x;
-                this.windowArea.Y = y;
+                this.SetPosition(x, y);
                 return;
             }
 
@@ -1099,8 +1098,7 @@ namespace Galsavel.Framework.Xna.GUI
             if (Math.Abs(Math.Round(this.moved)) >= Math.Abs(Math.Round(this.distanceToTarget)))
             {
                 this.moving = false;
-                this.windowArea.X = (int)Math.Round(this.moveTarget.X);
-                this.windowArea.Y = (int)Math.Round(this.moveTarget.Y);
+                this.SetPosition((int)Math.Round(this.moveTarget.X), (int)Math.Round(this.moveTarget.Y));
             }
         }
         private Double MoveLinear(TimeSpan currentTime, Vector2 target, double distance, double distanceCovered)
@@ -1146,8 +1144,7 @@ namespace Galsavel.Framework.Xna.GUI
                 
 
             }
-            this.windowArea.X = (int)Math.Round(this.movePosition.X);
-            this.windowArea.Y = (int)Math.Round(this.movePosition.Y);
+            this.SetPosition((int)Math.Round(this.movePosition.X), (int)Math.Round(this.movePosition.Y));
 
             return distanceCovered;
         }
@@ -1172,7 +1169,7 @@ namespace Galsavel.Framework.Xna.GUI
                 // When the first leg is done, Y is snapped to the corner point so the second leg
                 // starts on an exact pixel row.
                 if (Math.Abs(Math.Round(distanceCovered)) >= Math.Abs(this.rectangleTarget1.Y - this.rectangleOriginalLocation.Y))
-                    this.windowArea.Y = (Int32)Math.Round(this.rectangleTarget1.Y);
+                    this.SetY((Int32)Math.Round(this.rectangleTarget1.Y));
             }
             else
             {
@@ -1185,7 +1182,7 @@ namespace Galsavel.Framework.Xna.GUI
                 }
 
                 if (Math.Abs(Math.Round(distanceCovered)) >= Math.Abs(this.rectangleTarget1.X - this.rectangleOriginalLocation.X))
-                    this.windowArea.X = (Int32)Math.Round(this.rectangleTarget1.X);
+                    this.SetX((Int32)Math.Round(this.rectangleTarget1.X));
             }
 
             return distanceCovered;
