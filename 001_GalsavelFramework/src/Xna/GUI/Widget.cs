@@ -749,6 +749,11 @@ namespace Galsavel.Framework.Xna.GUI
                     else if(mouse.LeftButton == ButtonState.Pressed)
                         this.wasLeftMouseDown = true;
                 }
+                else //When a widget in front has taken the mouse and the user clicks outside this widget
+                { //out click
+                    if (!windowClip.Contains(relativePos) && (left || right || middle || leftRelease || rightRelease || middleRelease))
+                        this.OutsideClick();
+                }
 
                 //Scroll
                 if (this.isMouseOver && handleScroll && scrollDelta != 0)
@@ -765,12 +770,6 @@ namespace Galsavel.Framework.Xna.GUI
                         handleScroll = false;
                 }
             }
-            else if (this.visible && parentVisible && !this.fading && !handleMouse) //When the mouse is in a widget and the user clicks outside the widget
-            { //out click
-                if (!windowClip.Contains(relativePos) && (left || right || middle || leftRelease || rightRelease || middleRelease))
-                    this.OutsideClick();
-            }
-
             else //Not visible
                 this.wasLeftMouseDown = false;
 
