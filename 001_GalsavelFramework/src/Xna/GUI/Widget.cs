@@ -951,13 +951,15 @@ namespace Galsavel.Framework.Xna.GUI
         /// </summary>
         protected internal virtual void EndDrag()
         {
+            // OnDrop is raised only after a drag, not when hiding or closing ends none.
+            Boolean wasDragging = this.dragging;
             this.dragging = false;
             if (this.GuiManager != null)
             if(this.GuiManager.DragWidget == this)
                 this.GuiManager.EndDrag();
             this.repositioning = false;
 
-            if (this.OnDrop != null)
+            if (wasDragging && this.OnDrop != null)
                 this.OnDrop(this);
         }
 
