@@ -170,11 +170,16 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
 
 		/// <summary>
 		/// Selects the first item, so the list must hold at least one item; the label and event
-		/// update only through SetValue.
+		/// update only through SetValue. Buttons disabled for an empty list are enabled again.
 		/// </summary>
 		public void SetOptions(List<T> options)
 		{
 			this.options=options;
+			if (!this.IsDisabled)
+			{
+				leftButton.Enable();
+				rightButton.Enable();
+			}
 			this.SetValue(options[0]);
 		}
 	}
