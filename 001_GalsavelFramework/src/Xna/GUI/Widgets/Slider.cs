@@ -68,8 +68,7 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
 
 		public void RefreshLabel()
 		{
-			if(Label == null) return;
-			Label.Text = Math.Round(val, labelPrecision).ToString(CultureInfo.InvariantCulture);
+			if(Label != null) Label.Text = Math.Round(val, labelPrecision).ToString(CultureInfo.InvariantCulture);
 			RepositionLabel();
 
 			// If we're using an easing, detect what the eased percentage of the original percentage is
@@ -159,7 +158,7 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
 				// No clamping is done here; only the Min and Max setters pull the value back
 				// inside the range.
 				val = value;
-				if(Label != null) RefreshLabel();
+				RefreshLabel();
 				if(OnValueChanged != null) OnValueChanged(this, val);
 			}
 		}
