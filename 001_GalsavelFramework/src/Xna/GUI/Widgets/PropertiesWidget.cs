@@ -80,7 +80,7 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
         public override void Scroll(ref double? units)
         {
             Point v = View;
-            v.Y -= Calc.Round(units.Value * Font.GetLineSize(Font.DefaultSize));
+            v.Y -= Calc.Round(units.Value * Font.GetLineSize(fontSize));
 
             if (v.Y < 0)
                 v.Y = 0;
