@@ -352,6 +352,7 @@ namespace Galsavel.Framework.Xna.GUI
 		public void Dispose()
 		{
 			this.Clear();
+			spriteBatch.Dispose();
 
 			if (TextInput != null)
 				TextInput.Dispose();
