@@ -223,6 +223,7 @@ namespace Galsavel.Framework.Xna.GUI
 					widget.EndDrag();
 
 				children.Remove(widget);
+				widget.OnUnload -= WidgetUnloaded;
 
 				if (!String.IsNullOrEmpty(widget.Name))
 					namedChildren.Remove(widget.Name);
