@@ -1776,6 +1776,7 @@ namespace Galsavel.Framework.Xna.GUI
             {
                 if (String.IsNullOrEmpty(widget.Name) || this.namedChildren.ContainsKey(widget.Name))
                 {
+                    widget.ResetToolTip();
                     widget.SetParent(null);
 
                     this.children.Remove(widget);
