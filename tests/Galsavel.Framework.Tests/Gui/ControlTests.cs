@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using Galsavel.Framework.Easing;
 using Galsavel.Framework.Xna;
 using Galsavel.Framework.Xna.Audio;
 using Galsavel.Framework.Xna.GUI;
@@ -104,8 +106,14 @@ namespace Galsavel.Framework.Tests.Gui
                 h.Click(14, 15);
                 Assert.Equal(new[] { "b", "a", "c" }, values);
                 Assert.Equal("<>c", h.Drawn());
-                // An empty list of a reference type shows an empty label.
-                new ListWidget<string>("empty", h.Font, 10, 40, 200, new List<string>());
+                // An empty list of a reference type shows an empty label; options set later can
+                // be stepped through.
+                var empty = new ListWidget<string>("empty", h.Font, 10, 40, 200, new List<string>());
+                empty.OnValueChanged += (w, v) => values.Add(v);
+                empty.SetOptions("x", "y");
+                h.Gui.Add(empty);
+                h.Click(205, 45);
+                Assert.Equal(new[] { "b", "a", "c", "x", "y" }, values);
             }
         }
 
@@ -130,6 +138,15 @@ namespace Galsavel.Framework.Tests.Gui
 
                 h.Move(40, 15);
                 Assert.Equal(100, value);
+
+                // Without a label, a value set in code still sets an eased bar: 25 of 100 is half
+                // the width on a quadratic curve.
+                SourceTexture bar = h.Texture(101, 16);
+                var eased = new Slider("eased", null, h.Texture(101, 16), bar, 10, 40, 101, 0, 100, 0, false) { Ease = new QuadraticEase(EaseMode.In) };
+                h.Gui.Add(eased);
+                eased.Value = 25;
+                h.Frame();
+                Assert.Equal(50, h.Game.GraphicsDevice.SpriteBatches.SelectMany(b => b.Draws).Single(d => d.Texture == bar.Texture).DestinationRectangle.Value.Width);
             }
         }
 
