@@ -19,6 +19,9 @@ namespace Galsavel.Framework.Tests.Gui
                 draggable = true;
                 Repositionable = true;
             }
+
+            public int OutsideClicks;
+            public override void OutsideClick() { OutsideClicks++; }
         }
 
         static void Drag(GuiHarness h, int fromX, int fromY, int toX, int toY)
@@ -49,6 +52,12 @@ namespace Galsavel.Framework.Tests.Gui
                 Assert.Equal("2", b.Text);
                 Assert.Equal(new Widget[] { a }, lost);
                 Assert.Same(b, h.Gui.FocussedWidget);
+
+                // A removed widget no longer has the focus nor gets typed text.
+                h.Gui.Remove(b);
+                h.Type("3");
+                Assert.Equal("2", b.Text);
+                Assert.Null(h.Gui.FocussedWidget);
             }
         }
 
@@ -58,6 +67,8 @@ namespace Galsavel.Framework.Tests.Gui
             using (var h = new GuiHarness())
             {
                 var panel = new DragPanel("panel", 100, 100);
+                var drops = 0;
+                panel.OnDrop += w => drops++;
                 h.Gui.Add(panel);
 
                 Drag(h, 110, 110, 160, 130);
@@ -69,6 +80,21 @@ namespace Galsavel.Framework.Tests.Gui
                 panel.Lock();
                 Drag(h, 0, 130, 300, 300);
                 Assert.Equal(new Point(16 - panel.Width, 120), panel.Position);
+                Assert.Equal(2, drops);
+
+                // A moved widget takes its children along.
+                var go = new ButtonWidget("Go", h.Font, 5, 5);
+                var clicks = 0;
+                go.OnClick += w => clicks++;
+                panel.AddChild(go);
+                panel.MoveTo(300, 300, WidgetMoveStyle.LINEAR);
+                h.Wait(2);
+                h.Click(310, 310);
+                Assert.Equal(1, clicks);
+
+                // Hiding a widget that is not dragged drops nothing.
+                panel.Hide(false);
+                Assert.Equal(2, drops);
             }
         }
 
@@ -81,6 +107,8 @@ namespace Galsavel.Framework.Tests.Gui
                 var clicks = 0;
                 button.OnClick += w => clicks++;
                 var dialog = new FrameWidget("dialog", Color.Black, 300, 300, 100, 100, 1f);
+                var back = new DragPanel("back", 500, 10);
+                h.Gui.Add(back);
                 h.Gui.Add(button);
                 h.Gui.Add(dialog);
 
@@ -88,6 +116,8 @@ namespace Galsavel.Framework.Tests.Gui
                 h.Click(15, 15);
                 Assert.Equal(0, clicks);
                 Assert.True(h.Gui.Modal);
+                // The click taken by the dialog in front is a click outside the panel further back.
+                Assert.NotEqual(0, back.OutsideClicks);
 
                 dialog.Hide(false);
                 h.Click(15, 15);
