@@ -22,10 +22,16 @@ namespace Galsavel.Framework.Tests.Gui
             public int Speed { get { return 12; } }
         }
 
+        // A game's own menu, as the menu's virtual hooks invite.
+        class GameMenu : OptionsMenu
+        {
+            public GameMenu(GuiHarness h) : base(typeof(Action), h.Font, Color.Black, h.Texture(16, 16), h.Texture(16, 16), h.Texture(16, 16),
+                h.Texture(100, 16), h.Texture(100, 16), null, 0, 0, 600, 400) { }
+        }
+
         static OptionsMenu Menu(GuiHarness h)
         {
-            return new OptionsMenu(typeof(Action), h.Font, Color.Black, h.Texture(16, 16), h.Texture(16, 16), h.Texture(16, 16),
-                h.Texture(100, 16), h.Texture(100, 16), null, 0, 0, 600, 400);
+            return new GameMenu(h);
         }
 
         static string TempFile()
@@ -209,6 +215,18 @@ namespace Galsavel.Framework.Tests.Gui
                     Assert.False(menu.ConfirmingChanges);
                     Assert.Equal("A", mode.Value);
                     Assert.Equal(new[] { "B", "A" }, applied);
+
+                    // An option added after the load reverts to the value it was added with.
+                    var late = new GameOption<string>("late", "Late", "A", null, new List<string> { "A", "B" }) { ApplyOnly = true, ConfirmTimer = true };
+                    menu.AddOption(late);
+                    menu.SetOption("late", "B");
+                    menu.Apply(false);
+                    h.Wait(11);
+                    Assert.Equal("A", late.Value);
+
+                    // A removed option is no longer reverted when the menu closes.
+                    menu.RemoveOption(mode);
+                    Assert.True(menu.Hide(false));
                 }
             }
             finally
