@@ -219,13 +219,17 @@ namespace Galsavel.Framework.Tests.Gui
                     // An option added after the load reverts to the value it was added with.
                     var late = new GameOption<string>("late", "Late", "A", null, new List<string> { "A", "B" }) { ApplyOnly = true, ConfirmTimer = true };
                     menu.AddOption(late);
+                    menu.Reorder();
                     menu.SetOption("late", "B");
                     menu.Apply(false);
                     h.Wait(11);
                     Assert.Equal("A", late.Value);
 
-                    // A removed option is no longer reverted when the menu closes.
+                    // A removed option loses its row and is no longer reverted when the menu
+                    // closes.
                     menu.RemoveOption(mode);
+                    h.Click(555, 18);
+                    Assert.Equal("A", mode.Value);
                     Assert.True(menu.Hide(false));
                 }
             }

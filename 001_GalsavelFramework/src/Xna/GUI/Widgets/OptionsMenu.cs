@@ -696,10 +696,15 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
 
         public void RemoveOption(string key)
         {
-            // Only removes the option from the dictionaries; its row widget stays in the container
-            // and in widgets.
+            // The option's row goes too, since its control would look the removed option up.
             this.gameOptions.Remove(key);
             this.revertOptions.Remove(key);
+            Widget row;
+            if(this.widgets.TryGetValue(this.optionPrefix + key, out row))
+            {
+                row.Parent.RemoveChild(row);
+                this.widgets.Remove(row.Name);
+            }
         }
 
         public void Reorder()
