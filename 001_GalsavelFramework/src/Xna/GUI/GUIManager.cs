@@ -223,9 +223,19 @@ namespace Galsavel.Framework.Xna.GUI
 					widget.EndDrag();
 
 				children.Remove(widget);
+				widget.OnUnload -= WidgetUnloaded;
 
 				if (!String.IsNullOrEmpty(widget.Name))
 					namedChildren.Remove(widget.Name);
+
+				// A removed widget no longer holds the focus, so no later input or focus change
+				// reaches it. LostFocus is not called: a menu hides itself in it, and its Hidden
+				// is what removes it here.
+				if (widget == focus)
+				{
+					widget.HasFocus = false;
+					focus = null;
+				}
 
 				if (dispose)
 					TryDispose(widget);
@@ -343,6 +353,7 @@ namespace Galsavel.Framework.Xna.GUI
 		public void Dispose()
 		{
 			this.Clear();
+			spriteBatch.Dispose();
 
 			if (TextInput != null)
 				TextInput.Dispose();

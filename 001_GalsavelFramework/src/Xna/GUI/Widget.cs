@@ -749,6 +749,11 @@ namespace Galsavel.Framework.Xna.GUI
                     else if(mouse.LeftButton == ButtonState.Pressed)
                         this.wasLeftMouseDown = true;
                 }
+                else //When a widget in front has taken the mouse and the user clicks outside this widget
+                { //out click
+                    if (!windowClip.Contains(relativePos) && (left || right || middle || leftRelease || rightRelease || middleRelease))
+                        this.OutsideClick();
+                }
 
                 //Scroll
                 if (this.isMouseOver && handleScroll && scrollDelta != 0)
@@ -765,12 +770,6 @@ namespace Galsavel.Framework.Xna.GUI
                         handleScroll = false;
                 }
             }
-            else if (this.visible && parentVisible && !this.fading && !handleMouse) //When the mouse is in a widget and the user clicks outside the widget
-            { //out click
-                if (!windowClip.Contains(relativePos) && (left || right || middle || leftRelease || rightRelease || middleRelease))
-                    this.OutsideClick();
-            }
-
             else //Not visible
                 this.wasLeftMouseDown = false;
 
@@ -952,13 +951,15 @@ namespace Galsavel.Framework.Xna.GUI
         /// </summary>
         protected internal virtual void EndDrag()
         {
+            // OnDrop is raised only after a drag, not when hiding or closing ends none.
+            Boolean wasDragging = this.dragging;
             this.dragging = false;
             if (this.GuiManager != null)
             if(this.GuiManager.DragWidget == this)
                 this.GuiManager.EndDrag();
             this.repositioning = false;
 
-            if (this.OnDrop != null)
+            if (wasDragging && this.OnDrop != null)
                 this.OnDrop(this);
         }
 
@@ -1062,8 +1063,7 @@ namespace Galsavel.Framework.Xna.GUI
             if (this.distanceToTarget < 0.01)
             { //Close enough
                 this.moving = false;
-                this.windowArea.X = x;
-                this.windowArea.Y = y;
+                this.SetPosition(x, y);
                 return;
             }
 
@@ -1099,8 +1099,7 @@ namespace Galsavel.Framework.Xna.GUI
             if (Math.Abs(Math.Round(this.moved)) >= Math.Abs(Math.Round(this.distanceToTarget)))
             {
                 this.moving = false;
-                this.windowArea.X = (int)Math.Round(this.moveTarget.X);
-                this.windowArea.Y = (int)Math.Round(this.moveTarget.Y);
+                this.SetPosition((int)Math.Round(this.moveTarget.X), (int)Math.Round(this.moveTarget.Y));
             }
         }
         private Double MoveLinear(TimeSpan currentTime, Vector2 target, double distance, double distanceCovered)
@@ -1146,8 +1145,7 @@ namespace Galsavel.Framework.Xna.GUI
                 
 
             }
-            this.windowArea.X = (int)Math.Round(this.movePosition.X);
-            this.windowArea.Y = (int)Math.Round(this.movePosition.Y);
+            this.SetPosition((int)Math.Round(this.movePosition.X), (int)Math.Round(this.movePosition.Y));
 
             return distanceCovered;
         }
@@ -1172,7 +1170,7 @@ namespace Galsavel.Framework.Xna.GUI
                 // When the first leg is done, Y is snapped to the corner point so the second leg
                 // starts on an exact pixel row.
                 if (Math.Abs(Math.Round(distanceCovered)) >= Math.Abs(this.rectangleTarget1.Y - this.rectangleOriginalLocation.Y))
-                    this.windowArea.Y = (Int32)Math.Round(this.rectangleTarget1.Y);
+                    this.SetY((Int32)Math.Round(this.rectangleTarget1.Y));
             }
             else
             {
@@ -1185,7 +1183,7 @@ namespace Galsavel.Framework.Xna.GUI
                 }
 
                 if (Math.Abs(Math.Round(distanceCovered)) >= Math.Abs(this.rectangleTarget1.X - this.rectangleOriginalLocation.X))
-                    this.windowArea.X = (Int32)Math.Round(this.rectangleTarget1.X);
+                    this.SetX((Int32)Math.Round(this.rectangleTarget1.X));
             }
 
             return distanceCovered;
@@ -1778,6 +1776,7 @@ namespace Galsavel.Framework.Xna.GUI
             {
                 if (String.IsNullOrEmpty(widget.Name) || this.namedChildren.ContainsKey(widget.Name))
                 {
+                    widget.ResetToolTip();
                     widget.SetParent(null);
 
                     this.children.Remove(widget);

@@ -162,8 +162,8 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
             foreach(KeyValuePair<string, object> kvp in this.revertOptions)
             {
                 this.SetOption(kvp.Key, kvp.Value);
-                // Indexes gameOptions directly; an option removed by RemoveOption while still in
-                // revertOptions throws KeyNotFoundException here.
+                // Indexes gameOptions directly; RemoveOption drops an option from revertOptions
+                // too, so every key here is still an option.
                 this.gameOptions[kvp.Key].Apply();
                 this.gameOptions[kvp.Key].Changed = false;
             }
@@ -505,6 +505,10 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
         public void AddOption(GameOption option)
         {
             this.gameOptions.Add(option.Key, option);
+            // Until a load or confirm, a confirm-timer option reverts to the value it is added
+            // with.
+            if(option.ApplyOnly && option.ConfirmTimer)
+                this.revertOptions[option.Key] = option.Value;
 
             Widget temp = this.optionsContainer;
             if(!string.IsNullOrEmpty(option.Category))
@@ -588,7 +592,7 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
                 // CreateListWidget is generic, so it is found by reflection once, cached, and
                 // closed over the option's type per call.
                 if(this.listWidgetMethod == null)
-                    this.listWidgetMethod = this.GetType().GetMethod("CreateListWidget", BindingFlags.NonPublic | BindingFlags.Instance);
+                    this.listWidgetMethod = typeof(OptionsMenu).GetMethod("CreateListWidget", BindingFlags.NonPublic | BindingFlags.Instance);
 
                 MethodInfo concreteListWidgetMethod = listWidgetMethod.MakeGenericMethod(option.Type);
 
@@ -692,9 +696,15 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
 
         public void RemoveOption(string key)
         {
-            // Only removes the option from the dictionary; its row widget stays in the container
-            // and in widgets.
+            // The option's row goes too, since its control would look the removed option up.
             this.gameOptions.Remove(key);
+            this.revertOptions.Remove(key);
+            Widget row;
+            if(this.widgets.TryGetValue(this.optionPrefix + key, out row))
+            {
+                row.Parent.RemoveChild(row);
+                this.widgets.Remove(row.Name);
+            }
         }
 
         public void Reorder()
