@@ -52,14 +52,11 @@ namespace JaldaNor
         public Dictionary<TimeSpan, IList<string>> GetUtcEvents()
         {
             Dictionary<TimeSpan, IList<string>> utcEvents = new Dictionary<TimeSpan, IList<string>>();
-            foreach (KeyValuePair<string, IList<string>> temp in events)
+            foreach (KeyValuePair<string, IList<string>> entry in events)
             {
-                TimeSpan time = TimeSpan.Parse(temp.Key) - TimeSpan.FromHours(timezone);
-                int timezoneHours = time.Hours;
-                int timezoneMinutes = time.Minutes;
-                int timezoneSeconds = time.Seconds;
+                TimeSpan time = TimeSpan.Parse(entry.Key) - TimeSpan.FromHours(timezone);
                 // When two keys map to the same time, the later one replaces the earlier list.
-                utcEvents[new TimeSpan(timezoneHours, timezoneMinutes, timezoneSeconds)] = temp.Value;
+                utcEvents[new TimeSpan(time.Hours, time.Minutes, time.Seconds)] = entry.Value;
             }
             return utcEvents;
         }
