@@ -127,11 +127,11 @@ namespace JaldaNor
 			Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
 		}
 
-		private void AddNotification(Notification not)
+		private void AddNotification(Notification notification)
 		{
-			not.OnCreateForm += this.not_OnCreateForm;
-			not.OnCloseForm += this.not_OnCloseForm;
-			this.notifications.Add(not);
+			notification.OnCreateForm += this.notification_OnCreateForm;
+			notification.OnCloseForm += this.notification_OnCloseForm;
+			this.notifications.Add(notification);
 		}
 
         private void tray_Click(object sender, EventArgs e)
@@ -313,8 +313,8 @@ namespace JaldaNor
 			TimeSpan time = new TimeSpan(currentTimeOfDay.Ticks);
 			TimeSpan hourTime = new TimeSpan(currentTimeOfDay.Hour, currentTimeOfDay.Minute, currentTimeOfDay.Second);
 
-			foreach (var not in this.notifications)
-				not.Update(time, hourTime);
+			foreach (var notification in this.notifications)
+				notification.Update(time, hourTime);
 
 			this.ReorderNotifications();
 			this.UpdateTooltip(hourTime);
@@ -383,14 +383,14 @@ namespace JaldaNor
 			}
 		}
 
-		void not_OnCreateForm(Notification notification, NotificationForm form)
+		void notification_OnCreateForm(Notification notification, NotificationForm form)
 		{
 			this.ReorderNotifications();
 			// A form created while notifications are hidden starts out invisible.
 			form.Visible = !this.hideNotifications;
 		}
 
-		void not_OnCloseForm(Notification notification)
+		void notification_OnCloseForm(Notification notification)
 		{
 			this.ReorderNotifications();
 		}
