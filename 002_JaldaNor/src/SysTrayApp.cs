@@ -307,17 +307,17 @@ namespace JaldaNor
 					handler.Invoke(query);
 			}
 
-			DateTime currentTimeOfDay = DateTime.UtcNow;
+			DateTime now = DateTime.UtcNow;
 			// Absolute UTC time in ticks since year 1, alongside the time of day used for the
 			// daily schedule.
-			TimeSpan time = new TimeSpan(currentTimeOfDay.Ticks);
-			TimeSpan hourTime = new TimeSpan(currentTimeOfDay.Hour, currentTimeOfDay.Minute, currentTimeOfDay.Second);
+			TimeSpan time = new TimeSpan(now.Ticks);
+			TimeSpan timeOfDay = new TimeSpan(now.Hour, now.Minute, now.Second);
 
 			foreach (var notification in this.notifications)
-				notification.Update(time, hourTime);
+				notification.Update(time, timeOfDay);
 
 			this.ReorderNotifications();
-			this.UpdateTooltip(hourTime);
+			this.UpdateTooltip(timeOfDay);
 
 			// Save our options each second (we tick each second)
 			Engine.Options.Save();
