@@ -611,7 +611,7 @@ namespace Galsavel.Framework.Xna
 
             // The hardware cursor is set on the WinForms control behind the XNA window, which
             // makes the mouse visible.
-            var form = (System.Windows.Forms.Control)System.Windows.Forms.Control.FromHandle(Window.Handle);
+            var form = System.Windows.Forms.Control.FromHandle(Window.Handle);
             form.Cursor = cursor;
             IsMouseVisible = true;
 

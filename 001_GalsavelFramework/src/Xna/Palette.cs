@@ -43,10 +43,10 @@ namespace Galsavel.Framework.Xna {
         /// </summary>
         public Color GetPaletteColor(Color redColor, Color greenColor, Color blueColor, float alpha = 1f) {
             return new Color(
-                (int)ColorToIndex(redColor),
-                (int)ColorToIndex(greenColor),
-                (int)ColorToIndex(blueColor),
-                (int)((byte)(alpha * 255)));
+                ColorToIndex(redColor),
+                ColorToIndex(greenColor),
+                ColorToIndex(blueColor),
+                (byte)(alpha * 255));
         }
 
         /// <summary>
