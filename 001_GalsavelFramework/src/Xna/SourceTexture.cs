@@ -132,17 +132,17 @@ namespace Galsavel.Framework.Xna {
         /// </summary>
         public void Draw(SpriteBatch batch, Rectangle destRect)
         {
-            batch.Draw(Texture, destRect, new Rectangle?(Source), Color.White);
+            batch.Draw(Texture, destRect, Source, Color.White);
         }
 
         public void Draw(SpriteBatch batch, Vector2 dest)
         {
-            batch.Draw(Texture, dest, new Rectangle?(Source), Color.White);
+            batch.Draw(Texture, dest, Source, Color.White);
         }
 
         public void Draw(SpriteBatch batch, Rectangle destRect, Color color)
         {
-            batch.Draw(Texture, destRect, new Rectangle?(Source), color);
+            batch.Draw(Texture, destRect, Source, color);
         }
 
         /// <summary>
@@ -170,7 +170,7 @@ namespace Galsavel.Framework.Xna {
 
         public void Draw(SpriteBatch batch, Vector2 dest, Color color)
         {
-            batch.Draw(Texture, dest, new Rectangle?(Source), color);
+            batch.Draw(Texture, dest, Source, color);
         }
 
         public void Draw(SpriteBatch batch, Vector2 dest, Rectangle? srcRect, Color color)
@@ -216,7 +216,7 @@ namespace Galsavel.Framework.Xna {
 		/// </summary>
 		public void GetData<T>(Rectangle? rect, T[] data, int startIndex, int elementCount) where T: struct
 		{
-            Texture.GetData<T>(0, new Rectangle?(GetSource(rect)), data, startIndex, elementCount);
+            Texture.GetData<T>(0, GetSource(rect), data, startIndex, elementCount);
         }
 
 		/// <summary>
