@@ -381,10 +381,7 @@ namespace Galsavel.Framework.Xna
             {
                 ChangeStartingResolution();
 
-                int w = screenWidth;
-                int h = screenHeight;
-
-                Point pos = new Point((desktopResolution.X - w) / 2, (desktopResolution.Y - h) / 2);
+                Point pos = new Point((desktopResolution.X - screenWidth) / 2, (desktopResolution.Y - screenHeight) / 2);
                 Window.SetPosition(pos);
             }
 

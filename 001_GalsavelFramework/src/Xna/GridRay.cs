@@ -150,9 +150,7 @@ namespace Galsavel.Framework.Xna
 
         public static List<Point> Cast(Point from, Point to)
         {
-            GridRay gr = new GridRay(from, to);
-
-            return gr.Cast();
+            return new GridRay(from, to).Cast();
         }
 
         public bool Done { get { return done; } }
