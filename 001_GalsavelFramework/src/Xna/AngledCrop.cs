@@ -50,8 +50,8 @@ namespace Galsavel.Framework.Xna
         /// </summary>
         public void SetCenter(SourceTexture texture, Vector2 center)
         {
-            Vector2 vector2 = new Vector2(texture.Source.X + texture.Source.Width * center.X, texture.Source.Y + texture.Source.Height * center.Y);
-            Center = vector2 / new Vector2(texture.Texture.Width, texture.Texture.Height);
+            Vector2 pixelCenter = new Vector2(texture.Source.X + texture.Source.Width * center.X, texture.Source.Y + texture.Source.Height * center.Y);
+            Center = pixelCenter / new Vector2(texture.Texture.Width, texture.Texture.Height);
         }
 
         int width, height;

@@ -114,16 +114,16 @@ namespace Galsavel.Framework.Xna
             // Row tileHeight/2 - 1 is treated as the widest row of the diamond; rows below it give
             // a non-negative adjustedY and map to the bottom quadrants.
             int adjustedY = y - (tileHeight/2 - 1);
-            int auxVal = Math.Abs (adjustedY);
+            int rowDistance = Math.Abs (adjustedY);
             // The span of x from X to Y is inside the diamond on this row; each row away from the
             // middle narrows it by 2 pixels on each side.
-            Point tempRange = new Point (auxVal*2, tileWidth - 1 - auxVal*2);
+            Point span = new Point (rowDistance*2, tileWidth - 1 - rowDistance*2);
 
             // Once the span is empty, as on rows near the top or bottom edge, only the half of the
             // box decides the quadrant.
-            if (tempRange.X > tempRange.Y) { return x < tileWidth/2 ? TileQuadrant.BottomLeft : TileQuadrant.BottomRight; }
-            if (x < tempRange.X) { return adjustedY >= 0 ? TileQuadrant.BottomLeft : TileQuadrant.TopLeft; }
-            if (x > tempRange.Y) { return adjustedY >= 0 ? TileQuadrant.BottomRight : TileQuadrant.TopRight; }
+            if (span.X > span.Y) { return x < tileWidth/2 ? TileQuadrant.BottomLeft : TileQuadrant.BottomRight; }
+            if (x < span.X) { return adjustedY >= 0 ? TileQuadrant.BottomLeft : TileQuadrant.TopLeft; }
+            if (x > span.Y) { return adjustedY >= 0 ? TileQuadrant.BottomRight : TileQuadrant.TopRight; }
 
             return TileQuadrant.Center;
         }

@@ -101,12 +101,12 @@ namespace Galsavel.Framework.Xna
 			if (rect != null)
 			{
 				Rectangle original = originalViewport.Bounds;
-				Rectangle rect2 = rect.Value;
+				Rectangle area = rect.Value;
 				// Only the size of the requested rectangle is used: its location is replaced by
 				// the current viewport's origin, so the render area always starts at the
 				// viewport's top-left.
-				rect2.Location = original.Location;
-				renderViewport = new Viewport(Rectangle.Intersect(original, rect2));
+				area.Location = original.Location;
+				renderViewport = new Viewport(Rectangle.Intersect(original, area));
 			}
 			else
 			{
@@ -200,10 +200,10 @@ namespace Galsavel.Framework.Xna
 
 					// W is the zoom factor from TransformPosition. The sprite is anchored at its
 					// bottom centre on the projected point.
-					var rr = new Rectangle(0, 0, (ent.Texture.Width * screenPos.W).Round(), (ent.Texture.Height * screenPos.W).Round());
-					rr.X = screenPos.X.Round() - rr.Width / 2;
-					rr.Y = screenPos.Y.Round() - rr.Height;
-					spriteBatch.Draw(ent.Texture, rr, null, ent.Color, 0f, Vector2.Zero, SpriteEffects.None, screenPos.Z);
+					var destRect = new Rectangle(0, 0, (ent.Texture.Width * screenPos.W).Round(), (ent.Texture.Height * screenPos.W).Round());
+					destRect.X = screenPos.X.Round() - destRect.Width / 2;
+					destRect.Y = screenPos.Y.Round() - destRect.Height;
+					spriteBatch.Draw(ent.Texture, destRect, null, ent.Color, 0f, Vector2.Zero, SpriteEffects.None, screenPos.Z);
 				}
 				spriteBatch.End();
 			}

@@ -68,11 +68,11 @@ namespace Galsavel.Framework.Xna.Particles {
 			// node and its Next link.
 			var particle = particles.First;
 			while ( particle != null ) {
-				var tmp = particle;
+				var current = particle;
 				particle = particle.Next;
 
-				if ( tmp.Value.Dead ) {
-					particles.Remove(tmp);
+				if ( current.Value.Dead ) {
+					particles.Remove(current);
 				}
 			}
 			
