@@ -381,10 +381,7 @@ namespace Galsavel.Framework.Xna
             {
                 ChangeStartingResolution();
 
-                int w = screenWidth;
-                int h = screenHeight;
-
-                Point pos = new Point((desktopResolution.X - w) / 2, (desktopResolution.Y - h) / 2);
+                Point pos = new Point((desktopResolution.X - screenWidth) / 2, (desktopResolution.Y - screenHeight) / 2);
                 Window.SetPosition(pos);
             }
 
@@ -611,7 +608,7 @@ namespace Galsavel.Framework.Xna
 
             // The hardware cursor is set on the WinForms control behind the XNA window, which
             // makes the mouse visible.
-            var form = (System.Windows.Forms.Control)System.Windows.Forms.Control.FromHandle(Window.Handle);
+            var form = System.Windows.Forms.Control.FromHandle(Window.Handle);
             form.Cursor = cursor;
             IsMouseVisible = true;
 
