@@ -414,17 +414,17 @@ namespace Galsavel.Framework.Xna.GUI
             }
 
             Microsoft.Xna.Framework.Rectangle thisClipRect = clipRect;
-            Microsoft.Xna.Framework.Rectangle newFrameworkRect = clipRect;
+            Microsoft.Xna.Framework.Rectangle childClipRect = clipRect;
             // Children's mouse and clipping coordinates depend on this. With clipping off,
             // children receive the parent clip rectangle unchanged; with clipping on, they are
             // limited to this widget's client area, intersected with its window area.
-            Microsoft.Xna.Framework.Rectangle newClientRect = Microsoft.Xna.Framework.Rectangle.Intersect(clipRect, new Microsoft.Xna.Framework.Rectangle(x + this.windowArea.X, y + this.windowArea.Y, this.windowArea.Width, this.windowArea.Height));
+            Microsoft.Xna.Framework.Rectangle windowRect = Microsoft.Xna.Framework.Rectangle.Intersect(clipRect, new Microsoft.Xna.Framework.Rectangle(x + this.windowArea.X, y + this.windowArea.Y, this.windowArea.Width, this.windowArea.Height));
             //Set the clrect of widget and all its children & their children
             //Used to get correct rects for calculating mouse collision
             if (this.enforceClipping)
             {
-                thisClipRect = newClientRect; //clipRect intersected with this widget's window area
-                newFrameworkRect = Microsoft.Xna.Framework.Rectangle.Intersect(thisClipRect, new Microsoft.Xna.Framework.Rectangle(x + this.clientArea.X, y + this.clientArea.Y, this.clientArea.Width, this.clientArea.Height));
+                thisClipRect = windowRect; //clipRect intersected with this widget's window area
+                childClipRect = Microsoft.Xna.Framework.Rectangle.Intersect(thisClipRect, new Microsoft.Xna.Framework.Rectangle(x + this.clientArea.X, y + this.clientArea.Y, this.clientArea.Width, this.clientArea.Height));
             }
 		    int i;
             Boolean thisHandleMouse;
@@ -445,7 +445,7 @@ namespace Galsavel.Framework.Xna.GUI
 		                    currentTime,
 		                    x + this.clientArea.X - this.view.X,
 		                    y + this.clientArea.Y - this.view.Y,
-		                    newFrameworkRect,
+		                    childClipRect,
 		                    ref thisHandleMouse,
 		                    ref handleScroll,
                             ref handleHover,
@@ -457,7 +457,7 @@ namespace Galsavel.Framework.Xna.GUI
 		                    currentTime,
 		                    x + this.clientArea.X - this.view.X,
 		                    y + this.clientArea.Y - this.view.Y,
-		                    newFrameworkRect,
+		                    childClipRect,
 		                    ref handleMouse,
 		                    ref handleScroll,
 		                    ref handleHover,
