@@ -1885,13 +1885,13 @@ namespace Galsavel.Framework.Xna.GUI
             {
                 foreach (XElement element in xml.Element("WidgetElements").Elements())
                 {
-                    KeyValuePair<String, object> obj = element.Parse(null);
+                    KeyValuePair<String, object> entry = element.Parse(null);
 
-                    switch (obj.Key)
+                    switch (entry.Key)
                     {
                         case "windowArea":
                             if (this.saveSizeAndPosition)
-                                restoredRectangle = (Microsoft.Xna.Framework.Rectangle)(Galsavel.Framework.Integration.Rect)obj.Value;
+                                restoredRectangle = (Microsoft.Xna.Framework.Rectangle)(Galsavel.Framework.Integration.Rect)entry.Value;
                             break;
                     }
                 }
