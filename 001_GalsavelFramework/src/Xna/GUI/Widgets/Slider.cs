@@ -100,9 +100,9 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
 				DragSlider(x);
 		}
 
-		protected internal override void Drag(int x, int y, int prevX, int prevY, bool leftButton, bool middleButton, bool rightButton)
+		protected internal override void Drag(int x, int y, int alphaX, int alphaY, bool leftButton, bool middleButton, bool rightButton)
 		{
-			base.Drag(x, y, prevX, prevY, leftButton, middleButton, rightButton);
+			base.Drag(x, y, alphaX, alphaY, leftButton, middleButton, rightButton);
 			DragSlider(x);
 		}
 
