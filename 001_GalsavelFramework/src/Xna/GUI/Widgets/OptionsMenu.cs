@@ -243,7 +243,7 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
 
             // Saved so the current visible container is restored after the row is placed in its
             // category container.
-            Widget temp = this.optionsContainer;
+            Widget visibleContainer = this.optionsContainer;
             if(!string.IsNullOrEmpty(kb.Category))
             {
                 this.AddCategory(kb.Category);
@@ -264,9 +264,9 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
             int kbctrlWidth = bindContainer.Width / 3 - bindContainer.Height;
             KeybindControl kbCtrl = new KeybindControl("0", this.Font, kbctrlWidth + bindContainer.Height, 0, kbctrlWidth, optionLabel.Height, this.fontBold, this.fontItalic);
             
-            ButtonOrKey? tempB;
-            if((tempB = kb.GetBind(0)) != null)
-                kbCtrl.Bind(this.GetStringFromBind(tempB.Value));
+            ButtonOrKey? bind;
+            if((bind = kb.GetBind(0)) != null)
+                kbCtrl.Bind(this.GetStringFromBind(bind.Value));
 
             KeybindDeleteControl delCtrl = new KeybindDeleteControl(kbCtrl, this.Font, kbCtrl.Right, 0, kbCtrl.Height, kbCtrl.Height, this.fontBold, this.fontItalic);
             delCtrl.OnClick += kbDelCtrl_OnClick;
@@ -285,8 +285,8 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
             }
 
             kbCtrl = new KeybindControl("1", this.Font, delCtrl.Right, 0, kbctrlWidth, optionLabel.Height, this.fontBold, this.fontItalic);
-            if((tempB = kb.GetBind(1)) != null)
-                kbCtrl.Bind(this.GetStringFromBind(tempB.Value));
+            if((bind = kb.GetBind(1)) != null)
+                kbCtrl.Bind(this.GetStringFromBind(bind.Value));
             delCtrl = new KeybindDeleteControl(kbCtrl, this.Font, kbCtrl.Right, 0, kbCtrl.Height, kbCtrl.Height, this.fontBold, this.fontItalic);
             delCtrl.OnClick += kbDelCtrl_OnClick;
             kbCtrl.OnRequestKeybind += kbCtrl_OnRequestKeybind;
@@ -303,7 +303,7 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
             this.optionsContainer.AddChild(bindContainer);
             
             this.widgets[bindContainer.Name] = bindContainer;
-            this.optionsContainer = temp;
+            this.optionsContainer = visibleContainer;
         }
 
         protected virtual void ChangeKeybind(KeybindControl control, ButtonOrKey input)
@@ -405,11 +405,11 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
             GameOption option = this.gameOptions[name];
             option.Value = value;
 
-            string OptionName = this.optionPrefix + name;
-            if(this.widgets.ContainsKey(OptionName) && this.widgets[OptionName].NamedChildren.ContainsKey(this.optionCtrlName))
+            string optionName = this.optionPrefix + name;
+            if(this.widgets.ContainsKey(optionName) && this.widgets[optionName].NamedChildren.ContainsKey(this.optionCtrlName))
             {
                 IValueWidget control;
-                if((control = this.widgets[OptionName].NamedChildren[this.optionCtrlName] as IValueWidget) != null)
+                if((control = this.widgets[optionName].NamedChildren[this.optionCtrlName] as IValueWidget) != null)
                 {
                     control.SetValue(option.Value);
                 }
@@ -510,7 +510,7 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
             if(option.ApplyOnly && option.ConfirmTimer)
                 this.revertOptions[option.Key] = option.Value;
 
-            Widget temp = this.optionsContainer;
+            Widget visibleContainer = this.optionsContainer;
             if(!string.IsNullOrEmpty(option.Category))
             {
                 this.AddCategory(option.Category);
@@ -608,7 +608,7 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
             this.optionsContainer.AddChild(optionContainer);
             
             this.widgets[optionContainer.Name] = optionContainer;
-            this.optionsContainer = temp;
+            this.optionsContainer = visibleContainer;
         }
 
         private void resOption_OnResolutionOptionsChanged(ResolutionOption option)
