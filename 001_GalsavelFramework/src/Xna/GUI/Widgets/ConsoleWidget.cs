@@ -133,8 +133,7 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
 
 					i--;
 				}
-				var txt = sb.ToString();
-				output.Text = txt;
+				output.Text = sb.ToString();
 				dirty = false;
 			}
 		}

@@ -815,11 +815,9 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
                 }
             }
 
-            XElement bindtemp;
             foreach (Keybind kb in this.keybinds.Values)
             {
-                bindtemp = IEnumerableToXml.ToXml(kb.Binds, kb.Function.ToString());
-                keybindNodes.Add(bindtemp);
+                keybindNodes.Add(IEnumerableToXml.ToXml(kb.Binds, kb.Function.ToString()));
             }
 
             return configurationNode;
