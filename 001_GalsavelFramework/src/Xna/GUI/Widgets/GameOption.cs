@@ -251,7 +251,7 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
 		/// during construction.
 		/// </summary>
 		public ResolutionOption(string key, string text, Microsoft.Xna.Framework.Point defaultResolution, bool fullscreen, OptionChangedHandler onChange, string description = null, string category = null)
-			: base(key, text, defaultResolution.X + "x" + defaultResolution.Y, (OptionChangedHandler)null, null, description, null, category)
+			: base(key, text, defaultResolution.X + "x" + defaultResolution.Y, null, null, description, null, category)
 		{
 			this.defaultResolution = defaultResolution;
 			Microsoft.Xna.Framework.Graphics.GraphicsAdapter adapter = Microsoft.Xna.Framework.Graphics.GraphicsAdapter.DefaultAdapter;

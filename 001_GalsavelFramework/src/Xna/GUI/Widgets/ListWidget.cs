@@ -5,7 +5,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 
 using Galsavel.Framework.Xna.Fonts;
-using Galsavel.Framework.Xna.Audio;
 
 namespace Galsavel.Framework.Xna.GUI.Widgets
 {
@@ -82,12 +81,12 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
 			this.options=options;
 
 			leftButton=new MenuButton("<", Font, FontSize, 0, 0,
-				(Sound)null, (Sound)null, true);
+				null, null, true);
 			leftButton.SetY((ClientHeight-leftButton.Height)/2);
 			AddChild(leftButton);
 
 			rightButton=new MenuButton(">", Font, FontSize, 0, 0,
-				(Sound)null, (Sound)null, true);
+				null, null, true);
 			rightButton.SetY((ClientHeight-rightButton.Height)/2);
 			rightButton.SetX(ClientWidth-rightButton.Width);
 			AddChild(rightButton);
