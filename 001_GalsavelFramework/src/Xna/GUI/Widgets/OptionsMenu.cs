@@ -227,14 +227,14 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
 
         private void buttonUp_OnClick(Widget source)
         {
-            double? x = 1;
-            this.Scroll(ref x);
+            double? units = 1;
+            this.Scroll(ref units);
         }
 
         private void buttonDown_OnClick(Widget source)
         {
-            double? x = -1;
-            this.Scroll(ref x);
+            double? units = -1;
+            this.Scroll(ref units);
         }
 
         public void AddKeybind(Keybind kb)
@@ -722,16 +722,16 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
         private void Reorder(Widget container, string name)
         {
             int height = 0;
-            Widget c;
+            Widget optionRow;
             foreach (GameOption option in this.gameOptions.Values)
             {
                 // Uncategorized items belong to the default container, which is also the first
                 // category's container.
                 if(option.Category == name || (container == this.defaultContainer && option.Category == null))
                 {
-                    c = container.NamedChildren[this.optionPrefix + option.Key];
-                    c.SetPosition(c.X, height);
-                    height += c.Height;
+                    optionRow = container.NamedChildren[this.optionPrefix + option.Key];
+                    optionRow.SetPosition(optionRow.X, height);
+                    height += optionRow.Height;
                 }
             }
 
@@ -739,14 +739,14 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
             // placed.
             if(height > 0) height += this.Font.GetLineSize(this.Font.DefaultSize, false, false);
 
-            Widget b;
+            Widget bindRow;
             foreach (Keybind kb in this.keybinds.Values)
             {
                 if(kb.Category == name || (container == this.defaultContainer && kb.Category == null))
                 {
-                    b = container.NamedChildren[this.keybindPrefix + kb.Function.ToString()];
-                    b.SetPosition(b.X, height);
-                    height += b.Height;
+                    bindRow = container.NamedChildren[this.keybindPrefix + kb.Function.ToString()];
+                    bindRow.SetPosition(bindRow.X, height);
+                    height += bindRow.Height;
                 }
             }
 
