@@ -287,12 +287,12 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
 		/// </summary>
 		public void DisplayModes(bool fullscreen)
 		{
-			Microsoft.Xna.Framework.Point n;
+			Microsoft.Xna.Framework.Point current;
 			// An empty current value is measured against defaultResolution.
 			if(StringExtensions.IsNullOrEmpty(val))
-				n = defaultResolution;
+				current = defaultResolution;
 			else
-				n = ParseMode(val);
+				current = ParseMode(val);
 
 			string nev;
 			Microsoft.Xna.Framework.Point nevp;
@@ -307,7 +307,7 @@ namespace Galsavel.Framework.Xna.GUI.Widgets
 					foreach(var m in fullscreenDisplayModes)
 					{
 						var mp = ParseMode(m);
-						if(mp.X <= n.X && mp.Y <= n.Y)
+						if(mp.X <= current.X && mp.Y <= current.Y)
 						{
 							// A candidate replaces the best so far only when it is at least as
 							// large on both sides and larger on one, e.g. 1280x720 beats 1024x600
