@@ -26,10 +26,8 @@ namespace Galsavel.Framework.Imaging
 
             foreach (float value in points.Values)
             {
-                float v = (float)value;
-
-                min = Math.Min(v, min);
-                max = Math.Max(v, max);
+                min = Math.Min(value, min);
+                max = Math.Max(value, max);
             }
 
             float hDiff = max - min;
@@ -47,10 +45,8 @@ namespace Galsavel.Framework.Imaging
             {
                 foreach (float h in horizontals)
                 {
-                    float hf = (float)h;
-
                     // Horizontals are value levels on the same scale as the points.
-                    g.DrawLine(p, new Point(0, height - Calc.Round((hf - min) / hDiff * height)), new Point(width, height - Calc.Round((hf - min) / hDiff * height)));
+                    g.DrawLine(p, new Point(0, height - Calc.Round((h - min) / hDiff * height)), new Point(width, height - Calc.Round((h - min) / hDiff * height)));
                 }
             }
 
@@ -58,9 +54,7 @@ namespace Galsavel.Framework.Imaging
             {
                 foreach (float v in verticals)
                 {
-                    float vf = (float)v;
-
-                    g.DrawLine(p, new Point(Calc.Round((vf - start) / vDiff * width), 0), new Point(Calc.Round((vf - start) / vDiff * width), height));
+                    g.DrawLine(p, new Point(Calc.Round((v - start) / vDiff * width), 0), new Point(Calc.Round((v - start) / vDiff * width), height));
                 }
             }
 
@@ -68,9 +62,8 @@ namespace Galsavel.Framework.Imaging
 
             Point? last = null;
 
-            foreach (float i in keys)
+            foreach (float k in keys)
             {
-                float k = (float)i;
                 float val = points[k];
 
                 int x = Calc.Round((k - start) / vDiff * width);
