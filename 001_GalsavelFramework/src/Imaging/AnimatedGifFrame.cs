@@ -203,9 +203,9 @@ namespace Galsavel.Framework.Imaging
             byte currentByte = reader.ReadByte();
             // 0x2C is the image separator; every byte before it is either an extension introducer
             // or skipped.
-            while (currentByte != 0x2C)
+            while (currentByte != GifImageDescriptor.Seperator)
             {
-                if (currentByte == 0x21) // extension introducer
+                if (currentByte == GifExtension.Introducer)
                 {
                     byte extensionLabel = reader.ReadByte();
                     switch ((GifExtensionType)extensionLabel)
