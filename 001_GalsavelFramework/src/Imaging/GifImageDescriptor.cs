@@ -54,8 +54,7 @@ namespace Galsavel.Framework.Imaging {
 		{
 			get
 			{
-				var masked = (byte) (flags & colorTableSizeMask);
-				return masked;
+				return (byte) (flags & colorTableSizeMask);
 			}
 			// Only bits 0-2 are kept, so sizes above 7 wrap.
 			set

@@ -98,8 +98,7 @@ namespace Galsavel.Framework.Imaging {
 		{
 			get
 			{
-				var masked = (byte) (flags & colorTableSizeMask);
-				return masked;
+				return (byte) (flags & colorTableSizeMask);
 			}
 			// Stores the encoded size n, not the entry count; see GifHelper.
 			set
