@@ -129,10 +129,10 @@ namespace Galsavel.Framework.Imaging
                 // The value is shifted into bits 2 to 4 and masked, so only three bits reach the
                 // flags; the old bits are cleared first so earlier values do not merge with the
                 // new one.
-                byte v = (byte)(((byte)value) << 2);
-                byte v2 = (byte)(v & GifGraphicsControlExtension.disposalMethodMask);
+                byte shifted = (byte)(((byte)value) << 2);
+                byte masked = (byte)(shifted & GifGraphicsControlExtension.disposalMethodMask);
                 BitMask.Unset(ref this.flags, GifGraphicsControlExtension.disposalMethodMask);
-                BitMask.Set(ref this.flags, v2);
+                BitMask.Set(ref this.flags, masked);
             }
         }
     }

@@ -13,21 +13,21 @@ namespace Galsavel.Framework.Imaging {
 		/// </summary>
 		public static byte ColorTableSizeFromEntries(int entries)
 		{
-			var values = (byte) ( entries - 1);
+			var highestIndex = (byte) ( entries - 1);
 			byte mask = 0x80; //10000000
-			byte flag = 0x0;
+			byte size = 0x0;
 			for (byte i = 7; i > 0; --i)
 			{
-				if ((values & mask) == mask)
+				if ((highestIndex & mask) == mask)
 				{
-					flag = i;
+					size = i;
 					break;
 				}
 
 				mask = (byte) (mask >> 1);
 			}
 
-			return flag;
+			return size;
 		}
 	}
 }
