@@ -19,9 +19,9 @@ namespace Galsavel.Framework.Networking
         Exception error;
         string result;
 
-        event VersionCompareHandler cf;
+        event VersionCompareHandler onCompare;
 
-        public event VersionCompareHandler OnCompare { add { cf += value; } remove { cf -= value; } }
+        public event VersionCompareHandler OnCompare { add { onCompare += value; } remove { onCompare -= value; } }
 
         protected VersionChecker(string versionUri)
         {
@@ -101,8 +101,8 @@ namespace Galsavel.Framework.Networking
 
             // Handlers run before webClient is cleared, so calling CompareVersions from a handler
             // throws.
-            if(cf != null)
-                cf(this, currentVersion, newVersion);
+            if(onCompare != null)
+                onCompare(this, currentVersion, newVersion);
 
             try
             {
