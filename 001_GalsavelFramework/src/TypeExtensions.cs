@@ -9,13 +9,13 @@ namespace Galsavel.Framework
         {
             // Only attributes declared directly on the type are checked, because inherited ones
             // are excluded.
-            var members = type.GetCustomAttributes(false);
+            var attributes = type.GetCustomAttributes(false);
 
-            foreach (Attribute member in members)
+            foreach (Attribute attribute in attributes)
             {
                 // A match means the attribute is of attributeType or a subclass of it.
-                if (attributeType.IsAssignableFrom(member.GetType()))
-                    return member;
+                if (attributeType.IsAssignableFrom(attribute.GetType()))
+                    return attribute;
             }
 
             return null;
