@@ -39,7 +39,7 @@ namespace Galsavel.Framework.Xml
         public static Nullable<T> FromXml<T>(this Nullable<T> nullable, XElement xml)
             where T : struct
         {
-            KeyValuePair<string, object> type;
+            KeyValuePair<string, object> parsed;
 
             // Enums are parsed with their own type so the stored name can be mapped to a member.
             if (nullable is Enum)
@@ -48,20 +48,20 @@ namespace Galsavel.Framework.Xml
                 var enumType = typeof(T);
 
                 // parse the xml, using the enum type
-                type = xml.Parse(enumType);
+                parsed = xml.Parse(enumType);
             }
             else
             {
                 // parse the xml as normal, as T where it can be converted to T
-                type = xml.Parse(typeof(T));
+                parsed = xml.Parse(typeof(T));
             }
 
             // A missing or null value gives null rather than the default of T.
-            if (type.Value == null)
+            if (parsed.Value == null)
                 return null;
 
             // The parsed value is converted to T, and this throws if the two types don't match.
-            return (T)Convert.ChangeType(type.Value, typeof(T));
+            return (T)Convert.ChangeType(parsed.Value, typeof(T));
         }
 
         #endregion
@@ -541,9 +541,9 @@ namespace Galsavel.Framework.Xml
                 value = time.Value;
         }
 
-        public static DateTime FromXml(this DateTime span, XElement ele)
+        public static DateTime FromXml(this DateTime date, XElement ele)
         {
-            return ele.ToDateTime(span);
+            return ele.ToDateTime(date);
         }
 
         #endregion
@@ -625,9 +625,9 @@ namespace Galsavel.Framework.Xml
                 value = id.Value;
         }
 
-        public static Guid FromXml(this Guid span, XElement ele)
+        public static Guid FromXml(this Guid guid, XElement ele)
         {
-            return ele.ToGuid(span);
+            return ele.ToGuid(guid);
         }
 
         #endregion
