@@ -89,12 +89,12 @@ namespace Galsavel.Framework.Networking
                 {
                     error = e.Error;
                     this.result = e.Result;
-                    newVersion = new VersionInfo("0.0.0");
+                    newVersion = VersionInfo.Zero;
                 }
             }
             catch
             {
-                newVersion = new VersionInfo("0.0.0");
+                newVersion = VersionInfo.Zero;
             }
 
             retrievedVersion = newVersion;
