@@ -19,9 +19,9 @@ namespace Galsavel.Framework.Networking
         Exception error;
         string result;
 
-        event VersionCompareHandler cf;
+        event VersionCompareHandler onCompare;
 
-        public event VersionCompareHandler OnCompare { add { cf += value; } remove { cf -= value; } }
+        public event VersionCompareHandler OnCompare { add { onCompare += value; } remove { onCompare -= value; } }
 
         protected VersionChecker(string versionUri)
         {
@@ -89,20 +89,20 @@ namespace Galsavel.Framework.Networking
                 {
                     error = e.Error;
                     this.result = e.Result;
-                    newVersion = new VersionInfo("0.0.0");
+                    newVersion = VersionInfo.Zero;
                 }
             }
             catch
             {
-                newVersion = new VersionInfo("0.0.0");
+                newVersion = VersionInfo.Zero;
             }
 
             retrievedVersion = newVersion;
 
             // Handlers run before webClient is cleared, so calling CompareVersions from a handler
             // throws.
-            if(cf != null)
-                cf(this, currentVersion, newVersion);
+            if(onCompare != null)
+                onCompare(this, currentVersion, newVersion);
 
             try
             {
